@@ -1,0 +1,37 @@
+using UnityEngine;
+
+namespace DORVARA {
+public static class XinGeService {
+
+		/// <summary>
+		/// Logs the tag, then sends it to the Android push class. Only the call itself is in the
+		/// try, so an exception while creating the AndroidJavaClass reaches the caller.
+		/// </summary>
+		public static void SetTag(string tag){
+			Debug.Log ("set tag in Unity:"+ tag);
+			if(Application.platform == RuntimePlatform.OSXEditor){
+				return;
+			}
+			
+			AndroidJavaClass weixinService = new AndroidJavaClass("com.renlaro.service.XinGeService");
+			try{
+				weixinService.CallStatic("setTag",new object[]{tag});
+			}catch(System.Exception e){
+				// A failed call is logged as a warning and not rethrown.
+				Debug.LogWarning("com.renlaro.service.XinGeService:"+e.ToString());
+			}
+		}
+	
+		public static void DelTag(string tag){
+			if(Application.platform == RuntimePlatform.OSXEditor){
+				return;
+			}
+		}
+		
+		public static void LogoutDevice(){
+			if(Application.platform == RuntimePlatform.OSXEditor){
+				return;
+			}
+		}
+	}
+}

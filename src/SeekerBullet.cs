@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class SeekerBullet : Bullet
+{
+    public float rotateSpeed = 35f;
+    Transform tr;
+
+    void Start()
+    {
+        tr = transform;
+    }
+
+    void Update()
+    {
+        if (AliveTime > GetAliveTime(4))
+        {
+            Destroy(gameObject);
+        }
+        else
+        {
+            if (Target == null)
+            {
+                Debug.LogError("target is null");
+                return;
+            }
+
+            Vector3 direction = Target.transform.position;
+            // Compares a position with a point, so the turn only stops when exactly on the target.
+            if (direction != tr.position)
+            {
+                Vector3 dts = Target.transform.position - tr.position;
+                Quaternion normal = Quaternion.FromToRotation(Vector3.up, dts);
+                // Turns at most 30 degrees per second, independent of rotateSpeed.
+                Quaternion to = Quaternion.RotateTowards(tr.rotation, normal, 30f * Time.deltaTime);
+                tr.rotation = to;
+                float distance = speed * Time.deltaTime;
+                tr.Translate(tr.up * distance, Space.World);
+            }
+
+            AliveTime += Time.deltaTime;
+        }
+    }
+}
