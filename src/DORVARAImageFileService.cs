@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using DORVARA;
 using UnityEngine;
-using UnityEngine.Networking;
 /// <summary>
 /// DORVARA AD of the image service class.
 ///

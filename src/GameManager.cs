@@ -3,11 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-public enum GameMode {
-	Survive,
-	Adventure
-}
-
 public class GameManager : MonoBehaviour
 {
 
@@ -241,7 +236,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		public void StartGame() {
-				gameMode = isSurviveModel ? GameMode.Survive : GameMode.Adventure;
+				gameMode = isSurviveModel ? GameMode.Survive : GameMode.Prop;
 				this.startTime = Time.time;
 				Debug.Log("Game started with mode:" + this.gameMode);
 				backgrounMusicController.StartPlay();

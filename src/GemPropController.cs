@@ -29,6 +29,7 @@ public class GemPropController : MonoBehaviour {
 		// Plays the warning blink once the time left drops below the animation's liveTime.
 		if (!isShowingWillDisappearTip && left < disappearAnimation.liveTime) {
 			disappearAnimation.Play();
+			isShowingWillDisappearTip = true;
 		}
 
 		if (now >= lifeTime) {

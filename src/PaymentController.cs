@@ -5,6 +5,16 @@ public class PaymentController : MonoBehaviour {
 
 	public BuySuccessPanelController buySuccessController;
 
+	void Awake () {
+		ApplicationSetup.Initialize(delegate {
+			if(DORVARA.Config.UseOfflineUniyPay) {
+				DORVARA.Payment.PaymentManager.Initialize(new OfflinePaymentConfig(), new DORVARA.Payment.Services.TencentOfflinePayService(DORVARA.Config.GetChannel(), ProjectConfig.TencentOfflinePayOfferId, ProjectConfig.TencentOfflinePayGameName));
+			} else {
+				DORVARA.Payment.PaymentManager.Initialize(new PaymentConfig(), new DORVARA.Payment.Services.TencentPayService(DORVARA.Config.GetChannel(), UserDataManager.Instance.UUID, DORVARA.Config.ShortVersion()));
+			}
+		});
+	}
+
 	public void PayForItem1 () {
 		if(DORVARA.Config.UseOfflineUniyPay) {
 			PayForItemId(OfflinePaymentConfig.ItemId1);

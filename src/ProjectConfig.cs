@@ -241,14 +241,14 @@ public class ProjectConfig : ConfigInterface {
 
 	public static string RankRegKey(GameMode mode) {
 		// Survive mode has its own rank key. Every other mode shares the prop key.
-		if (mode == GameMode.SurviveModel) {
+		if (mode == GameMode.Survive) {
 			return "YOUR_SURVIVE_RANK_REG_KEY";
 		}
 		return "YOUR_PROP_RANK_REG_KEY";
 	}
 
 	public static string RankName(GameMode model) {
-		if (model == GameMode.SurviveModel) {
+		if (model == GameMode.Survive) {
 			return "sirvive_model";
 		}
 		return "prop_model";

@@ -186,7 +186,7 @@ public class PropGenerateManager : MonoBehaviour {
 		String md5value = DORVARA.DORVARAUtils.GetMD5(jsonData);
 		// Each config must match its stored MD5 or the app quits, so editing a config file also
 		// means updating its hash.
-		if (!md5value.Equals("20b171ec8e1395b89aa046d414c0d628"))
+		if (!md5value.Equals("99d3829d59b15aad08f6087adb596d64"))
 		{
 			Debug.LogWarning("gesture config MD5 invalid");
 			Application.Quit();
@@ -195,7 +195,7 @@ public class PropGenerateManager : MonoBehaviour {
 		
 		string killEnemyJsonData = DORVARA.FileUtil.LoadTextFileFromResources(killEnemyDropConfigName);
 		md5value = DORVARA.DORVARAUtils.GetMD5(killEnemyJsonData);
-		if (!md5value.Equals("0f790fe7921c88a0cf4069656574d1a8"))
+		if (!md5value.Equals("aa58e1e75351fb007f627adb5cd341c1"))
 		{
 			Debug.LogWarning("gesture config MD5 invalid:");
 			Application.Quit();

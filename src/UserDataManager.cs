@@ -121,7 +121,7 @@ public class UserDataManager
 
     public void SetBestScoreForItemMode(int score){
         var prefs = ObscuredUserDefaults.Instance;
-        prefs.SetFloat(UserDataManager.BEST_SCORE_KEY_FOR_ITEM_MODE, score);
+        prefs.SetInt(UserDataManager.BEST_SCORE_KEY_FOR_ITEM_MODE, score);
         prefs.Synchronize ();
     }
 
@@ -233,7 +233,7 @@ public class UserDataManager
     public long TotalLoginDays{
         get{
             var prefs = ObscuredUserDefaults.Instance;
-            var lastRegistTime = prefs.GetInt(UserDataManager.LOGIN_DAYS_KEY);
+            var lastRegistTime = prefs.GetLong(UserDataManager.LOGIN_DAYS_KEY);
             // A count of 0 means no login has been recorded yet, so the streak starts at 1.
             if(lastRegistTime == 0){
                 prefs.SetLong(UserDataManager.LOGIN_DAYS_KEY, 1);

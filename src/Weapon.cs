@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Effect;
 
 public class Weapon : MonoBehaviour {
 	private WeaponInfo _info;

@@ -2,6 +2,15 @@ using System.Collections;
 using UnityEngine;
 
 namespace DORVARA{
+	/// <summary>
+	/// Receives the Twitter Java class's answers by name and hands them to TwitterService.
+	/// </summary>
+	public class TwitterCallbackManager : MonoBehaviour {
+		void LoginSuccessed(string msg){ TwitterService.LoginSuccessed(msg); }
+		void OnPostFinished(string msg){ TwitterService.OnPostFinished(msg); }
+		void OnPostFailed(string error){ TwitterService.OnPostFailed(error); }
+	}
+
 	public static class TwitterService {
 
 		public static bool isInitedTwitter = false;
@@ -29,13 +38,39 @@ namespace DORVARA{
 			isInitedTwitter = true;
 		}
 
+		static AndroidJavaClass Native(){
+			NGUITools.AddMissingComponent<TwitterCallbackManager>(NativeCodeExternalObject.GameObject);
+			return new AndroidJavaClass("com.renlaro.service.TwitterService");
+		}
+
+		/// <summary>
+		/// While not signed in, the share waits in the three fields above and sign-in starts.
+		/// </summary>
+		static bool WaitForLogin(ShareType type, string title, string imageName){
+			if(Native().CallStatic<bool>("Unity_isTwitterLogined")){
+				return false;
+			}
+			shareType = type;
+			postScreenShotOnLoginTitle = title;
+			postNormalImageName = imageName;
+			Native().CallStatic("Unity_twitterLogin");
+			return true;
+		}
+
 		public static void SendScreentShot(string title){
+			if(!WaitForLogin(ShareType.ScreenShot, title, null)){
+				DORVARAUtils.ScreenShot((string image) => { PostImage(title, image); });
+			}
 		}
 
 		public static void SendShare(string title, string imageName){
+			if(!WaitForLogin(ShareType.Normal, title, imageName)){
+				PostImage(title, imageName);
+			}
 		}
 
 		public static void PostImage(string title, string imagePath){
+			Native().CallStatic("Unity_postImage", title, imagePath);
 		}
 
 		/// <summary>

@@ -1,0 +1,286 @@
+// The start of the game: does Unity's part on the engine stand-in (scenes, prefabs and animator states
+// from Scenes.Register, the frame loop, input) and nothing more. Commands come one per line from the
+// file given as argument, or from standard input; each is echoed ("> ..."), and every Debug log line is
+// printed as it happens.
+//
+// Commands (blank lines and lines starting with # are skipped):
+//   load <scene>                  Application.LoadLevel(scene): Game, PropGame, Charge-offline, GameCenter
+//   frames <n>                    step n frames (0.02 s each)
+//   seconds <s>                   step frames for s real seconds
+//   wait <object> [<s>]           step frames until an object of that name is active (at most s real
+//                                 seconds, default 60), e.g. wait ReviveAlertPanel
+//   down <x> <y>                  mouse/finger down at screen pixel (x, y), origin bottom-left as Input.mousePosition
+//   drag <x> <y>                  move the held mouse/finger to (x, y)
+//   up <x> <y>                    let go at (x, y)
+//   joy <x> <y>                   push the joystick to axis (x, y), each in -1..1, and hold it
+//   joyrelease                    let the joystick go
+//   key <KeyCode>                 press a key, e.g. key Escape (the Android back button)
+//   focus lost|gained             the app loses or regains focus
+//   click <object> [<method>]     an NGUI button click: with a method, SendMessage(method) to the named
+//                                 object (as a button's onClick does); without, run that button's onClick
+//   gui <x> <y>                   a tap for IMGUI (GUI.Button), GUI coordinates (origin top-left)
+//   native <object> <method> [arg]  a message from the device, as UnitySendMessage (e.g. AdsCloseMessage)
+//   settle                        step frames until the pending HTTP answers and device messages have arrived
+//   setprefs <key> int|float|string <value>   write a PlayerPrefs value (e.g. User_Diamonds) and save
+//   seed <n>                      seed UnityEngine.Random, so a run repeats
+//   screen <w> <h> [dpi]          the device's screen size in pixels and density
+//   show                          print the scene: active panels, label texts and sprites, player,
+//                                 enemies, props and bullets with their screen positions
+//   quit                          stop
+// Application.LoadLevel of a scene not built here ("Menu", "Settings") prints "Level requested: <name>".
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+namespace Play
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Console.OutputEncoding = Encoding.UTF8;
+            Host.EchoLogs = true;
+            Host.LevelRequested += name => Console.WriteLine("Level requested: " + name);
+            Scenes.Register();
+
+            TextReader input = args.Length > 0 ? new StreamReader(args[0], Encoding.UTF8) : Console.In;
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                Console.WriteLine("> " + line);
+                if (line == "quit" || line == "exit") break;
+                try
+                {
+                    Run(line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("! " + ex.GetType().Name + ": " + ex.Message);
+                }
+                if (Host.QuitRequested)
+                {
+                    Console.WriteLine("Application quit.");
+                    break;
+                }
+            }
+            return 0;
+        }
+
+        static void Run(string[] a)
+        {
+            switch (a[0])
+            {
+                case "load":
+                    Need(a, 2);
+                    Application.LoadLevel(a[1]);
+                    break;
+                case "frames":
+                    Need(a, 2);
+                    Host.Step(int.Parse(a[1], CultureInfo.InvariantCulture));
+                    break;
+                case "seconds":
+                    Need(a, 2);
+                    Host.StepSeconds(F(a[1]));
+                    break;
+                case "wait":
+                    Need(a, 2);
+                    Wait(a[1], a.Length > 2 ? F(a[2]) : 60f);
+                    break;
+                case "down":
+                    Need(a, 3);
+                    Host.MouseDown(F(a[1]), F(a[2]));
+                    break;
+                case "drag":
+                case "move":
+                    Need(a, 3);
+                    Host.MouseMove(F(a[1]), F(a[2]));
+                    break;
+                case "up":
+                    Need(a, 3);
+                    Host.MouseUp(F(a[1]), F(a[2]));
+                    break;
+                case "joy":
+                    Need(a, 3);
+                    EasyJoystick.HostMove(new Vector2(F(a[1]), F(a[2])));
+                    break;
+                case "joyrelease":
+                    EasyJoystick.HostRelease();
+                    break;
+                case "key":
+                    Need(a, 2);
+                    Host.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
+                    break;
+                case "focus":
+                    Need(a, 2);
+                    if (a[1] != "lost" && a[1] != "gained") throw new ArgumentException("focus lost|gained");
+                    Host.Focus(a[1] == "gained");
+                    break;
+                case "click":
+                    Need(a, 2);
+                    Click(a[1], a.Length > 2 ? a[2] : null);
+                    break;
+                case "gui":
+                    Need(a, 3);
+                    Host.Click(F(a[1]), F(a[2]));
+                    break;
+                case "native":
+                    Need(a, 3);
+                    Host.UnitySendMessage(a[1], a[2], a.Length > 3 ? string.Join(" ", a, 3, a.Length - 3) : "");
+                    break;
+                case "settle":
+                    Host.Settle();
+                    break;
+                case "setprefs":
+                    Need(a, 4);
+                    SetPrefs(a[1], a[2], string.Join(" ", a, 3, a.Length - 3));
+                    break;
+                case "seed":
+                    Need(a, 2);
+                    UnityEngine.Random.InitState(int.Parse(a[1], CultureInfo.InvariantCulture));
+                    break;
+                case "screen":
+                    Need(a, 3);
+                    Screen.SetResolution(int.Parse(a[1], CultureInfo.InvariantCulture), int.Parse(a[2], CultureInfo.InvariantCulture), true);
+                    if (a.Length > 3) Screen.dpi = F(a[3]);
+                    break;
+                case "show":
+                    Show();
+                    break;
+                default:
+                    throw new ArgumentException("unknown command '" + a[0] + "'");
+            }
+        }
+
+        static void Need(string[] a, int n)
+        {
+            if (a.Length < n) throw new ArgumentException("'" + a[0] + "' needs " + (n - 1) + " argument(s)");
+        }
+
+        static float F(string s)
+        {
+            return float.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture);
+        }
+
+        static void Wait(string name, float maxSeconds)
+        {
+            int frames = 0, max = (int)Math.Ceiling(maxSeconds / Host.FrameTime);
+            while (GameObject.Find(name) == null && frames < max)
+            {
+                Host.Step();
+                frames++;
+            }
+            if (GameObject.Find(name) == null)
+                Console.WriteLine("! no " + name + " after " + maxSeconds.ToString(CultureInfo.InvariantCulture) + " s");
+            else
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  ({0} after {1:F2} s)", name, frames * Host.FrameTime));
+        }
+
+        static void Click(string name, string method)
+        {
+            GameObject go = GameObject.Find(name);
+            if (go == null)
+            {
+                Console.WriteLine("! no active object named " + name);
+                return;
+            }
+            if (method != null)
+            {
+                go.SendMessage(method);
+                return;
+            }
+            UIButton button = go.GetComponent<UIButton>();
+            if (button == null)
+            {
+                Console.WriteLine("! " + name + " is not a button; give the method to call");
+                return;
+            }
+            EventDelegate.Execute(button.onClick);
+        }
+
+        static void SetPrefs(string key, string type, string value)
+        {
+            switch (type)
+            {
+                case "int": PlayerPrefs.SetInt(key, int.Parse(value, CultureInfo.InvariantCulture)); break;
+                case "float": PlayerPrefs.SetFloat(key, F(value)); break;
+                case "string": PlayerPrefs.SetString(key, value); break;
+                default: throw new ArgumentException("setprefs <key> int|float|string <value>");
+            }
+            PlayerPrefs.Save();
+        }
+
+        // ---- show ----
+
+        static void Show()
+        {
+            var all = new List<GameObject>();
+            foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) all.Add((GameObject)o);
+            Camera cam = Camera.main;
+
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  scene {0}, time {1:F2}s, timeScale {2}",
+                Application.loadedLevelName, Time.time, Time.timeScale));
+
+            var panels = new List<string>();
+            var texts = new List<string>();
+            var things = new List<string>();
+            int bullets = 0;
+            foreach (GameObject go in all)
+            {
+                if (!go.activeInHierarchy) continue;
+                string tag = go.tag;
+                if (tag == "Player" || tag == "enemy" || tag == "Prop" || tag == "GemProp")
+                {
+                    things.Add(tag + " " + go.name + " at " + ScreenPos(cam, go));
+                    continue;
+                }
+                if (go.GetComponent<Bullet>() != null)
+                {
+                    bullets++;
+                    continue;
+                }
+                string controller = null;
+                foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                {
+                    string type = mb.GetType().Name;
+                    if (type.EndsWith("Controller") || type.EndsWith("Panelcontroller"))
+                        controller = controller == null ? type : controller + ", " + type;
+                }
+                if (go.name.EndsWith("Panel") || controller != null)
+                    panels.Add(Path(go) + (controller != null ? " (" + controller + ")" : ""));
+                UILabel label = go.GetComponent<UILabel>();
+                if (label != null) texts.Add(Path(go) + ": \"" + label.text + "\"");
+                UISprite sprite = go.GetComponent<UISprite>();
+                if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) texts.Add(Path(go) + ": [" + sprite.spriteName + "]");
+            }
+            Console.WriteLine("  panels: " + (panels.Count == 0 ? "-" : ""));
+            foreach (string p in panels) Console.WriteLine("    " + p);
+            Console.WriteLine("  labels: " + (texts.Count == 0 ? "-" : ""));
+            foreach (string t in texts) Console.WriteLine("    " + t);
+            Console.WriteLine("  objects: " + (things.Count == 0 ? "-" : "") + (bullets > 0 ? " (and " + bullets + " bullets)" : ""));
+            foreach (string t in things) Console.WriteLine("    " + t);
+        }
+
+        static string ScreenPos(Camera cam, GameObject go)
+        {
+            if (cam == null) return "?";
+            Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+            return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", p.x, p.y);
+        }
+
+        static string Path(GameObject go)
+        {
+            string path = go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent)
+            {
+                if (t.parent == null && t.name == "UI Root") break;
+                path = t.name + "/" + path;
+            }
+            return path;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the Java class com.renlaro.service.XinGeService (XinGe push SDK on the phone; Android device and push
+// service not available here): keeps the tags set on the device. The device sends no answer.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Android
+{
+    [JavaClass("com.renlaro.service.XinGeService")]
+    public class XinGeService
+    {
+        public static readonly List<string> Tags = new List<string>();
+
+        public static void setTag(string tag)
+        {
+            Debug.Log("[XinGeService] setTag " + tag);
+            if (!Tags.Contains(tag)) {
+                Tags.Add(tag);
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for Soomla's IStoreAssets (Soomla Unity store, not available here): what a game hands the store
+// to describe its catalogue.
+namespace Soomla
+{
+    public interface IStoreAssets
+    {
+        int GetVersion();
+        VirtualCurrency[] GetCurrencies();
+        VirtualGood[] GetGoods();
+        VirtualCurrencyPack[] GetCurrencyPacks();
+        VirtualCategory[] GetCategories();
+        NonConsumableItem[] GetNonConsumableItems();
+    }
+}

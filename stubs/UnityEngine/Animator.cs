@@ -1,0 +1,101 @@
+// Stand-in for UnityEngine.Animator and RuntimeAnimatorController (Unity engine, not available here):
+// Play(state) runs a state the host defined with Host.RegisterAnimatorState(state, length, endEvent);
+// when it has played for `length` seconds of scaled time, the end event (an animation event: a
+// method name) is sent to the animator's GameObject. Parameters are kept; nothing is drawn.
+// Deactivating the GameObject or assigning a controller resets the animator to no state.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object
+    {
+        public RuntimeAnimatorController() { }
+        public RuntimeAnimatorController(string name) { this.name = name; }
+    }
+
+    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+
+    public class Animator : Behaviour
+    {
+        internal struct StateDef { public float length; public string endEvent; }
+        internal static readonly Dictionary<string, StateDef> states = new Dictionary<string, StateDef>();
+
+        RuntimeAnimatorController controller;
+        public float speed = 1f;
+        public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
+        public bool applyRootMotion;
+
+        [NonSerialized] string state;
+        [NonSerialized] float stateTime;
+        [NonSerialized] bool ended;
+        [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get { return controller; }
+            set
+            {
+                controller = value;
+                ResetState();
+            }
+        }
+
+        // as Unity's: a new controller, or deactivating the object, puts the animator back to its start
+        internal void ResetState()
+        {
+            state = null;
+            stateTime = 0f;
+            ended = false;
+        }
+
+        // host-facing: the state last started by Play (null before any), and how long it has played
+        public string currentState { get { return state; } }
+        public float currentStateTime { get { return stateTime; } }
+
+        public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
+        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            // the state playing keeps playing; one that has played to its end starts again
+            if (stateName == state && !ended && float.IsNegativeInfinity(normalizedTime)) return;
+            state = stateName;
+            ended = false;
+            StateDef def;
+            stateTime = Find(out def) && !float.IsNegativeInfinity(normalizedTime) ? def.length * normalizedTime : 0f;
+        }
+
+        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
+        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
+
+        bool Find(out StateDef def)
+        {
+            def = default(StateDef);
+            if (state == null) return false;
+            if (controller != null && states.TryGetValue(controller.name + "/" + state, out def)) return true;
+            return states.TryGetValue(state, out def);
+        }
+
+        internal void Tick(float scaledDelta)
+        {
+            if (state == null || ended) return;
+            float dt = updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : scaledDelta;
+            stateTime += dt * speed;
+            StateDef def;
+            if (!Find(out def) || stateTime + 1e-5f < def.length) return;
+            ended = true;
+            if (!string.IsNullOrEmpty(def.endEvent))
+                gameObject.SendMessage(def.endEvent, SendMessageOptions.DontRequireReceiver);
+        }
+
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
+        public void SetTrigger(string name) { parameters[name] = true; }
+        public void ResetTrigger(string name) { parameters.Remove(name); }
+    }
+}

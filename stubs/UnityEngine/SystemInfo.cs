@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.SystemInfo (Unity engine, not available here): device facts; the unique
+// identifier is derived from this machine (MD5 of machine and user name), so it is stable across runs.
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName + "/" + Environment.UserName));
+                return Convert.ToHexString(hash).ToLowerInvariant();
+            }
+        }
+
+        public static string deviceModel { get { return "Stand-in Android Device"; } }
+        public static string deviceName { get { return Environment.MachineName; } }
+        public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
+        public static int systemMemorySize { get { return 2048; } }
+    }
+}
