@@ -186,7 +186,7 @@ public class PropGenerateManager : MonoBehaviour {
 		String md5value = DORVARA.DORVARAUtils.GetMD5(jsonData);
 		// Each config must match its stored MD5 or the app quits, so editing a config file also
 		// means updating its hash.
-		if (!md5value.Equals("99d3829d59b15aad08f6087adb596d64"))
+		if (!md5value.Equals("3a90b368ef44b5fa2e474767e41a7556"))
 		{
 			Debug.LogWarning("gesture config MD5 invalid");
 			Application.Quit();

@@ -16,8 +16,10 @@
 //   joyrelease                    let the joystick go
 //   key <KeyCode>                 press a key, e.g. key Escape (the Android back button)
 //   focus lost|gained             the app loses or regains focus
-//   click <object> [<method>]     an NGUI button click: with a method, SendMessage(method) to the named
-//                                 object (as a button's onClick does); without, run that button's onClick
+//   click <object> [<method>]     an NGUI button click: without a method, the tap NGUI delivers (OnClick,
+//                                 which runs the button's onClick); with one, SendMessage(method) to the
+//                                 object, as an onClick set to it does. <object> is a name or the end of
+//                                 a path (Row/Button); "#n" picks the n-th match as "show" numbers them
 //   gui <x> <y>                   a tap for IMGUI (GUI.Button), GUI coordinates (origin top-left)
 //   native <object> <method> [arg]  a message from the device, as UnitySendMessage (e.g. AdsCloseMessage)
 //   settle                        step frames until the pending HTTP answers and device messages have arrived
@@ -68,6 +70,8 @@ namespace Play
                     break;
                 }
             }
+            // Unity writes PlayerPrefs to disk when the application quits
+            PlayerPrefs.Save();
             return 0;
         }
 
@@ -169,12 +173,12 @@ namespace Play
         static void Wait(string name, float maxSeconds)
         {
             int frames = 0, max = (int)Math.Ceiling(maxSeconds / Host.FrameTime);
-            while (GameObject.Find(name) == null && frames < max)
+            while (FindActive(name) == null && frames < max)
             {
                 Host.Step();
                 frames++;
             }
-            if (GameObject.Find(name) == null)
+            if (FindActive(name) == null)
                 Console.WriteLine("! no " + name + " after " + maxSeconds.ToString(CultureInfo.InvariantCulture) + " s");
             else
                 Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  ({0} after {1:F2} s)", name, frames * Host.FrameTime));
@@ -182,7 +186,7 @@ namespace Play
 
         static void Click(string name, string method)
         {
-            GameObject go = GameObject.Find(name);
+            GameObject go = FindActive(name);
             if (go == null)
             {
                 Console.WriteLine("! no active object named " + name);
@@ -199,7 +203,42 @@ namespace Play
                 Console.WriteLine("! " + name + " is not a button; give the method to call");
                 return;
             }
-            EventDelegate.Execute(button.onClick);
+            if (!button.isEnabled) Console.WriteLine("! " + name + " is disabled");
+            // NGUI's UICamera delivers a tap as the OnClick message to the object under the finger
+            go.SendMessage("OnClick");
+        }
+
+        // An active object by name or by the end of its path ("DORVARAAdsItem(Clone)/Button"); "#n" picks
+        // the n-th of several matches, in the order "show" lists them.
+        static GameObject FindActive(string spec)
+        {
+            int nth = 1, hash = spec.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(spec.Substring(hash + 1), out nth)) spec = spec.Substring(0, hash);
+            else nth = 1;
+            foreach (GameObject go in AllObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                string path = FullPath(go);
+                if ((path == spec || path.EndsWith("/" + spec)) && --nth == 0) return go;
+            }
+            return null;
+        }
+
+        // Every active object: the untagged ones and those with the tags the game uses.
+        static readonly string[] Tags = { "Untagged", "MainCamera", "Player", "Shield", "enemy", "Prop", "GemProp" };
+
+        static List<GameObject> AllObjects()
+        {
+            var all = new List<GameObject>();
+            foreach (string tag in Tags) all.AddRange(GameObject.FindGameObjectsWithTag(tag));
+            return all;
+        }
+
+        static string FullPath(GameObject go)
+        {
+            string path = go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+            return path;
         }
 
         static void SetPrefs(string key, string type, string value)
@@ -218,9 +257,9 @@ namespace Play
 
         static void Show()
         {
-            var all = new List<GameObject>();
-            foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) all.Add((GameObject)o);
+            List<GameObject> all = AllObjects();
             Camera cam = Camera.main;
+            var seen = new Dictionary<string, int>();
 
             Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  scene {0}, time {1:F2}s, timeScale {2}",
                 Application.loadedLevelName, Time.time, Time.timeScale));
@@ -228,7 +267,7 @@ namespace Play
             var panels = new List<string>();
             var texts = new List<string>();
             var things = new List<string>();
-            int bullets = 0;
+            var bullets = new SortedDictionary<string, int>();
             foreach (GameObject go in all)
             {
                 if (!go.activeInHierarchy) continue;
@@ -240,7 +279,10 @@ namespace Play
                 }
                 if (go.GetComponent<Bullet>() != null)
                 {
-                    bullets++;
+                    string kind = go.name.Replace("(Clone)", "");
+                    int count;
+                    bullets.TryGetValue(kind, out count);
+                    bullets[kind] = count + 1;
                     continue;
                 }
                 string controller = null;
@@ -250,19 +292,33 @@ namespace Play
                     if (type.EndsWith("Controller") || type.EndsWith("Panelcontroller"))
                         controller = controller == null ? type : controller + ", " + type;
                 }
+                string shown = Path(go);
+                int n;
+                seen.TryGetValue(FullPath(go), out n);
+                seen[FullPath(go)] = ++n;
+                if (n > 1) shown += " #" + n;
                 if (go.name.EndsWith("Panel") || controller != null)
-                    panels.Add(Path(go) + (controller != null ? " (" + controller + ")" : ""));
+                    panels.Add(shown + (controller != null ? " (" + controller + ")" : ""));
                 UILabel label = go.GetComponent<UILabel>();
-                if (label != null) texts.Add(Path(go) + ": \"" + label.text + "\"");
+                if (label != null) texts.Add(shown + ": \"" + label.text + "\"");
                 UISprite sprite = go.GetComponent<UISprite>();
-                if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) texts.Add(Path(go) + ": [" + sprite.spriteName + "]");
+                if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) texts.Add(shown + ": [" + sprite.spriteName + "]");
+                UITexture texture = go.GetComponent<UITexture>();
+                if (texture != null && texture.mainTexture != null)
+                    texts.Add(shown + ": [texture " + texture.mainTexture.width + "x" + texture.mainTexture.height + "]");
             }
             Console.WriteLine("  panels: " + (panels.Count == 0 ? "-" : ""));
             foreach (string p in panels) Console.WriteLine("    " + p);
             Console.WriteLine("  labels: " + (texts.Count == 0 ? "-" : ""));
             foreach (string t in texts) Console.WriteLine("    " + t);
-            Console.WriteLine("  objects: " + (things.Count == 0 ? "-" : "") + (bullets > 0 ? " (and " + bullets + " bullets)" : ""));
+            Console.WriteLine("  objects: " + (things.Count == 0 ? "-" : ""));
             foreach (string t in things) Console.WriteLine("    " + t);
+            if (bullets.Count > 0)
+            {
+                var parts = new List<string>();
+                foreach (var kv in bullets) parts.Add(kv.Value + " " + kv.Key);
+                Console.WriteLine("  bullets: " + string.Join(", ", parts));
+            }
         }
 
         static string ScreenPos(Camera cam, GameObject go)

@@ -26,7 +26,7 @@ namespace Play
         public static readonly string[] EnemyKinds = { "Foolly", "Bomer", "Enemy10", "HumanBomb", "Gunner", "Laser" };
         public static readonly string[] PropTypeNames = { "bomb", "gun", "shield", "speedup" };
 
-        // Animator states: name, length in seconds, end event (null: none).
+        // Animator state names and lengths (seconds of scaled time) the host defines below.
         public const float AttackLength = 0.667f;
         public const float DieLength = 1f;
         public const string LaserV2Charge = "laserV2@Charge";
@@ -311,8 +311,9 @@ namespace Play
             GameObject panel = Obj("ChargePanel", uiRoot);
             PaymentController pay = panel.AddComponent<PaymentController>();
             Label(panel, "Title", "Buy diamonds");
+            string[] packs = { "30 diamonds, 2 yuan", "180 diamonds, 10 yuan", "380 diamonds, 20 yuan", "600 diamonds, 30 yuan" };
             for (int i = 1; i <= 4; i++)
-                Button(panel, "Item" + i + "Button", "Pack " + i, pay, "PayForItem" + i);
+                Button(panel, "Item" + i + "Button", packs[i - 1], pay, "PayForItem" + i);
 
             GameObject loading = Obj("LoadingPanel", uiRoot, false);
             pay.loadingController = loading.AddComponent<LoadingPanelController>();

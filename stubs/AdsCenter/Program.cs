@@ -3,11 +3,12 @@
 // Listens on 127.0.0.1:port (default 8123) and logs each request line until killed;
 // point the game at it with http_proxy=http://127.0.0.1:port.
 using System;
+using System.Net.Sockets;
 using System.Threading;
 
 namespace AdsCenter
 {
-    public static class Program
+    internal static class Program
     {
         public static int Main(string[] args)
         {
@@ -18,7 +19,13 @@ namespace AdsCenter
             }
             string dataFile = args.Length > 1 ? args[1] : null;
 
-            Server server = Server.Start(port, dataFile, line => Console.WriteLine(line));
+            Server server;
+            try {
+                server = Server.Start(port, dataFile, line => Console.WriteLine(line));
+            } catch (SocketException e) {
+                Console.Error.WriteLine("AdsCenter: cannot listen on 127.0.0.1:" + port + ": " + e.Message);
+                return 1;
+            }
             Console.WriteLine("AdsCenter stand-in listening on 127.0.0.1:" + server.Port
                 + " (data: " + server.DataFile + "); use http_proxy=http://127.0.0.1:" + server.Port);
 

@@ -24,11 +24,6 @@ public class InvEquipment : MonoBehaviour
         int index = IndexOf(slot);
         if (index < 0) return item;
         if (item != null && (item.baseItem == null || item.baseItem.slot != slot)) return item;
-        if (mItems == null || mItems.Length != (int)InvBaseItem.Slot._LastDoNotUse - 1) {
-            InvGameItem[] grown = new InvGameItem[(int)InvBaseItem.Slot._LastDoNotUse - 1];
-            if (mItems != null) System.Array.Copy(mItems, grown, System.Math.Min(mItems.Length, grown.Length));
-            mItems = grown;
-        }
         InvGameItem previous = mItems[index];
         mItems[index] = item;
         return previous;
@@ -48,7 +43,7 @@ public class InvEquipment : MonoBehaviour
 
     public bool HasEquipped(InvGameItem item)
     {
-        if (item == null || mItems == null) return false;
+        if (item == null) return false;
         foreach (InvGameItem worn in mItems) {
             if (worn == item) return true;
         }
@@ -58,7 +53,7 @@ public class InvEquipment : MonoBehaviour
     public InvGameItem GetItem(InvBaseItem.Slot slot)
     {
         int index = IndexOf(slot);
-        if (index < 0 || mItems == null || index >= mItems.Length) return null;
+        if (index < 0) return null;
         return mItems[index];
     }
 }

@@ -569,13 +569,15 @@ namespace UnityEngine
 
         internal static void ResetAll()
         {
+            // Objects kept with DontDestroyOnLoad live as long as the process, as in a player, so the
+            // scripts' static singletons that hold them stay valid across resets.
             foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.tr.parent == null) DestroyNow(go);
+                if (!go.destroyed && go.tr.parent == null && !go.keepOnLoad) DestroyNow(go);
             foreach (GameObject p in prefabs.Values) if (p != null) DestroyPrefab(p);
-            objects.Clear();
-            coroutines.Clear();
+            objects.RemoveAll(go => go.destroyed);
+            coroutines.RemoveAll(co => co.owner.destroyed);
             destroyQueue.Clear();
-            invocations.Clear();
+            invocations.RemoveAll(i => i.owner.destroyed);
             overlapping.Clear();
             guiDepth.Clear();
             scenes.Clear();
