@@ -23,11 +23,15 @@
 //   gui <x> <y>                   a tap for IMGUI (GUI.Button), GUI coordinates (origin top-left)
 //   native <object> <method> [arg]  a message from the device, as UnitySendMessage (e.g. AdsCloseMessage)
 //   settle                        step frames until the pending HTTP answers and device messages have arrived
+//   installed <package>           the phone has that app installed (the ad SDK's device query reports it)
+//   bigad                         as the app does: AdSDK.InitAdSDK, then AdSDK.InitTableScreenAd (fetches the
+//                                 full-screen ads and downloads their images; settle to let them arrive)
+//   notify <name>                 NotificationCenter.DefaultCenter.SendMessage(name), e.g. notify ShowTableScreenAd
 //   setprefs <key> int|float|string <value>   write a PlayerPrefs value (e.g. User_Diamonds) and save
 //   seed <n>                      seed UnityEngine.Random, so a run repeats
 //   screen <w> <h> [dpi]          the device's screen size in pixels and density
 //   show                          print the scene: active panels, label texts and sprites, player,
-//                                 enemies, props and bullets with their screen positions
+//                                 enemies, props and bullets with their screen positions, the diamonds
 //   quit                          stop
 // Application.LoadLevel of a scene not built here ("Menu", "Settings") prints "Level requested: <name>".
 using System;
@@ -35,6 +39,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using DORVARA;
+using DORVARA.AdSDK;
 using UnityEngine;
 
 namespace Play
@@ -138,6 +144,18 @@ namespace Play
                     break;
                 case "settle":
                     Host.Settle();
+                    break;
+                case "installed":
+                    Need(a, 2);
+                    Android.Device.InstalledPackages.Add(a[1]);
+                    break;
+                case "bigad":
+                    AdSDK.Instance.InitAdSDK(Config.GetBundleId(), Config.ShortVersion(), Config.Locale, Config.AdSdkServerName, Config.AdSdkEncryptKey);
+                    AdSDK.Instance.InitTableScreenAd(ads => Console.WriteLine("  big ads: " + ads.Count), msg => Console.WriteLine("  big ads failed: " + msg));
+                    break;
+                case "notify":
+                    Need(a, 2);
+                    NotificationCenter.DefaultCenter.SendMessage(a[1]);
                     break;
                 case "setprefs":
                     Need(a, 4);
@@ -303,6 +321,8 @@ namespace Play
                 if (label != null) texts.Add(shown + ": \"" + label.text + "\"");
                 UISprite sprite = go.GetComponent<UISprite>();
                 if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) texts.Add(shown + ": [" + sprite.spriteName + "]");
+                UIButton button = go.GetComponent<UIButton>();
+                if (button != null && !button.isEnabled) texts.Add(shown + ": (disabled)");
                 UITexture texture = go.GetComponent<UITexture>();
                 if (texture != null && texture.mainTexture != null)
                     texts.Add(shown + ": [texture " + texture.mainTexture.width + "x" + texture.mainTexture.height + "]");
@@ -319,6 +339,7 @@ namespace Play
                 foreach (var kv in bullets) parts.Add(kv.Value + " " + kv.Key);
                 Console.WriteLine("  bullets: " + string.Join(", ", parts));
             }
+            Console.WriteLine("  diamonds: " + UserDataManager.Instance.GetDiamonds());
         }
 
         static string ScreenPos(Camera cam, GameObject go)

@@ -358,13 +358,13 @@ namespace Play
             switch (kind)
             {
                 case "Bomer":
-                    go.AddComponent<BomerWalkBehaviour>();
-                    weapons = new[] { 211, 212 };
+                    go.AddComponent<BomerWalkBehaviour>(); // walks across, never fires
+                    weapons = new int[0];
                     break;
                 case "HumanBomb":
                     go.AddComponent<HumanBombWalkBehaviour>();
                     character.AddComponent<HumanBombCharacter>();
-                    weapons = new[] { 210 };
+                    weapons = new[] { 210, 211, 212 };
                     break;
                 case "Enemy10":
                     go.AddComponent<FoollyWalkBehaviour>();

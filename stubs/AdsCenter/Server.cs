@@ -9,6 +9,7 @@
 //   POST /ad/update_draw_status/   AdPromotionService claim         {"code":0,"status":<encrypted "0">}, a repeat is not 0
 //   POST /ad/a/                    BigAdService full-screen ads     {"code":0,"ads":<encrypted JSON array>}
 //   GET  /static/...png|.jpg       icon and ad pictures             a 1x1 blank placeholder image
+//   GET  /download/...             mission and ad download URLs     small placeholder bytes (the "apk")
 // Payloads are encrypted and decrypted with the game's own DORVARAUtils and Config.AdSdkEncryptKey.
 // Scores, golds and claims live in memory; apps, missions and ads come from data.json beside the program.
 // Reached as an HTTP proxy (http_proxy=http://127.0.0.1:PORT): a TcpListener on 127.0.0.1, one task per connection.
@@ -176,6 +177,9 @@ namespace AdsCenter
                 if (lower.EndsWith(".jpg", StringComparison.Ordinal) || lower.EndsWith(".jpeg", StringComparison.Ordinal)) {
                     return Answer.Bytes(Images.Jpeg, "image/jpeg");
                 }
+            }
+            if (req.Method == "GET" && req.Path.StartsWith("/download/", StringComparison.Ordinal)) {
+                return Answer.Bytes(System.Text.Encoding.ASCII.GetBytes("placeholder apk " + req.Path + "\n"), "application/vnd.android.package-archive");
             }
             return Answer.Json(Error(404, "not found: " + req.Path), 404);
         }

@@ -44,7 +44,6 @@ namespace UnityEngine
             lock (Logs) Logs.Clear();
             lock (Exceptions) Exceptions.Clear();
             QuitRequested = false;
-            Interlocked.Exchange(ref Engine.workCount, 0);
         }
 
         public static void Build(Action build) { Engine.Load(build); }
