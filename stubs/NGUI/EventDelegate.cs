@@ -17,11 +17,6 @@ public class EventDelegate
 
     Callback mCallback;
 
-    public EventDelegate(Callback call)
-    {
-        mCallback = call;
-    }
-
     public EventDelegate(MonoBehaviour target, string methodName)
     {
         this.target = target;

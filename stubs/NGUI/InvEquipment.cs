@@ -6,11 +6,6 @@ public class InvEquipment : MonoBehaviour
 {
     InvGameItem[] mItems = new InvGameItem[(int)InvBaseItem.Slot._LastDoNotUse - 1];
 
-    public InvGameItem[] equippedItems
-    {
-        get { return mItems; }
-    }
-
     static int IndexOf(InvBaseItem.Slot slot)
     {
         if (slot <= InvBaseItem.Slot.None || slot >= InvBaseItem.Slot._LastDoNotUse) return -1;
@@ -34,20 +29,6 @@ public class InvEquipment : MonoBehaviour
     {
         if (item == null || item.baseItem == null) return item;
         return Replace(item.baseItem.slot, item);
-    }
-
-    public InvGameItem Unequip(InvBaseItem.Slot slot)
-    {
-        return Replace(slot, null);
-    }
-
-    public bool HasEquipped(InvGameItem item)
-    {
-        if (item == null) return false;
-        foreach (InvGameItem worn in mItems) {
-            if (worn == item) return true;
-        }
-        return false;
     }
 
     public InvGameItem GetItem(InvBaseItem.Slot slot)

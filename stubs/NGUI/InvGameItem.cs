@@ -34,11 +34,6 @@ public class InvGameItem
         mBaseItem = baseItem;
     }
 
-    public int baseItemID
-    {
-        get { return mBaseItemID; }
-    }
-
     public InvBaseItem baseItem
     {
         get { return mBaseItem; }

@@ -17,11 +17,6 @@ public class TweenScale : MonoBehaviour
     int mDirection = 1;
     float mLastTime = -1f;
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-    }
-
     public Vector3 value
     {
         get { return transform.localScale; }
@@ -82,10 +77,5 @@ public class TweenScale : MonoBehaviour
     public void PlayForward()
     {
         Play(true);
-    }
-
-    public void PlayReverse()
-    {
-        Play(false);
     }
 }

@@ -16,12 +16,6 @@ public class UIButtonColor : MonoBehaviour
 
     State mState = State.Normal;
 
-    public State state
-    {
-        get { return mState; }
-        set { SetState(value, false); }
-    }
-
     public virtual void SetState(State state, bool instant)
     {
         mState = state;

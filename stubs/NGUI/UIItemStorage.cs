@@ -1,13 +1,11 @@
 // Stand-in for NGUI's inventory example UIItemStorage (NGUI kit examples, not available here): a bag of
-// maxItemCount item places laid out in maxRows x maxColumns slots; the slot widgets are built by the host.
+// maxItemCount item places; the slot widgets are built by the host.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIItemStorage : MonoBehaviour
 {
     public int maxItemCount = 8;
-    public int maxRows = 4;
-    public int maxColumns = 4;
 
     List<InvGameItem> mItems = new List<InvGameItem>();
 

@@ -18,11 +18,6 @@ public class RadicalRoutine : IEnumerator
         return rr;
     }
 
-    public bool cancel
-    {
-        get { return mCancelled; }
-    }
-
     public void Cancel()
     {
         mCancelled = true;

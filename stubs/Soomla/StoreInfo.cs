@@ -50,16 +50,6 @@ namespace Soomla
             lock (mLock) return new List<VirtualCurrencyPack>(mPacks);
         }
 
-        public static List<NonConsumableItem> GetNonConsumableItems()
-        {
-            lock (mLock) return new List<NonConsumableItem>(mNonConsumables);
-        }
-
-        public static List<VirtualCategory> GetVirtualCategories()
-        {
-            lock (mLock) return new List<VirtualCategory>(mCategories);
-        }
-
         static IEnumerable<VirtualItem> All()
         {
             List<VirtualItem> all = new List<VirtualItem>();

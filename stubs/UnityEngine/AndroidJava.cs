@@ -53,22 +53,12 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { JavaBridge.Invoke(type, instance, className, methodName, args, false); }
 
-        public T Call<T>(string methodName, params object[] args)
-        {
-            return JavaBridge.Convert<T>(JavaBridge.Invoke(type, instance, className, methodName, args, false));
-        }
-
         public void CallStatic(string methodName, params object[] args) { JavaBridge.Invoke(type, null, className, methodName, args, true); }
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
             return JavaBridge.Convert<T>(JavaBridge.Invoke(type, null, className, methodName, args, true));
         }
-
-        public T Get<T>(string fieldName) { return JavaBridge.Convert<T>(JavaBridge.GetField(type, instance, className, fieldName, false)); }
-        public void Set<T>(string fieldName, T value) { JavaBridge.SetField(type, instance, className, fieldName, value, false); }
-        public T GetStatic<T>(string fieldName) { return JavaBridge.Convert<T>(JavaBridge.GetField(type, null, className, fieldName, true)); }
-        public void SetStatic<T>(string fieldName, T value) { JavaBridge.SetField(type, null, className, fieldName, value, true); }
 
         public void Dispose() { }
     }
@@ -174,26 +164,6 @@ namespace UnityEngine
             }
             throw new AndroidJavaException("java.lang.NoSuchMethodError: no " + (isStatic ? "static " : "") + "method " + methodName
                 + " with " + args.Length + " arguments in class " + className);
-        }
-
-        internal static object GetField(Type type, object instance, string className, string name, bool isStatic)
-        {
-            BindingFlags flags = BindingFlags.Public | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
-            FieldInfo f = type.GetField(name, flags);
-            if (f != null) return f.GetValue(instance);
-            PropertyInfo p = type.GetProperty(name, flags);
-            if (p != null) return p.GetValue(instance);
-            throw new AndroidJavaException("java.lang.NoSuchFieldError: " + className + "." + name);
-        }
-
-        internal static void SetField(Type type, object instance, string className, string name, object value, bool isStatic)
-        {
-            BindingFlags flags = BindingFlags.Public | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
-            FieldInfo f = type.GetField(name, flags);
-            if (f != null) { f.SetValue(instance, value); return; }
-            PropertyInfo p = type.GetProperty(name, flags);
-            if (p != null) { p.SetValue(instance, value); return; }
-            throw new AndroidJavaException("java.lang.NoSuchFieldError: " + className + "." + name);
         }
 
         static Exception AsJava(Exception inner)

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Animator and RuntimeAnimatorController (Unity engine, not available here):
 // Play(state) runs a state the host defined with Host.RegisterAnimatorState(state, length, endEvent);
 // when it has played for `length` seconds of scaled time, the end event (an animation event: a
-// method name) is sent to the animator's GameObject. Parameters are kept; nothing is drawn.
+// method name) is sent to the animator's GameObject. Nothing is drawn.
 // Deactivating the GameObject or assigning a controller resets the animator to no state.
 using System;
 using System.Collections.Generic;
@@ -24,12 +24,10 @@ namespace UnityEngine
         RuntimeAnimatorController controller;
         public float speed = 1f;
         public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
-        public bool applyRootMotion;
 
         [NonSerialized] string state;
         [NonSerialized] float stateTime;
         [NonSerialized] bool ended;
-        [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -66,9 +64,6 @@ namespace UnityEngine
             stateTime = Find(out def) && !float.IsNegativeInfinity(normalizedTime) ? def.length * normalizedTime : 0f;
         }
 
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
-
         bool Find(out StateDef def)
         {
             def = default(StateDef);
@@ -88,14 +83,5 @@ namespace UnityEngine
             if (!string.IsNullOrEmpty(def.endEvent))
                 gameObject.SendMessage(def.endEvent, SendMessageOptions.DontRequireReceiver);
         }
-
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
     }
 }

@@ -5,9 +5,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; set; } = 1f;
-        public int samples { get; set; }
-        public int channels { get; set; } = 2;
-        public int frequency { get; set; } = 44100;
 
         public AudioClip() { }
         public AudioClip(string name, float length) { this.name = name; this.length = length; }
@@ -17,9 +14,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         [System.NonSerialized] bool playing;
         [System.NonSerialized] public int playCount;
@@ -36,23 +31,9 @@ namespace UnityEngine
 
         public void Play(ulong delay) { Play(); }
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
-
-        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
-        {
-            playCount++;
-            lastPlayedClip = oneShot;
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
 
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

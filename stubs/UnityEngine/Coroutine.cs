@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's coroutine types (Unity engine, not available here): Coroutine,
-// YieldInstruction, WaitForSeconds (scaled time), WaitForEndOfFrame, WaitForFixedUpdate and
+// YieldInstruction, WaitForSeconds (scaled time), WaitForEndOfFrame and
 // CustomYieldInstruction (waits while keepWaiting is true; other stand-ins build real-time waits on it).
 using System;
 using System.Collections;
@@ -17,8 +17,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -30,7 +28,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal string methodName;
         internal bool done;
         readonly IEnumerator first;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -49,8 +46,6 @@ namespace UnityEngine
             stack.Push(routine);
             Engine.coroutines.Add(this);
         }
-
-        internal bool Started(IEnumerator routine) { return ReferenceEquals(first, routine); }
 
         internal void Stop()
         {

@@ -27,9 +27,6 @@ namespace UnityEngine
         struct Scheduled { public Object obj; public double time; }
         static readonly List<Scheduled> destroyQueue = new List<Scheduled>();
 
-        class Invocation { public MonoBehaviour owner; public string method; public double time; public float repeat; }
-        static readonly List<Invocation> invocations = new List<Invocation>();
-
         static readonly HashSet<long> overlapping = new HashSet<long>();
         static readonly Dictionary<MonoBehaviour, int> guiDepth = new Dictionary<MonoBehaviour, int>();
 
@@ -84,12 +81,6 @@ namespace UnityEngine
             if (m == null) return false;
             Call(c, m, arg);
             return true;
-        }
-
-        internal static object InvokeReturning(Component c, string name, object arg)
-        {
-            MethodInfo m = FindMethod(c.GetType(), name, arg != null);
-            return m == null ? null : Call(c, m, arg);
         }
 
         static object Call(Component c, MethodInfo m, object arg)
@@ -276,7 +267,6 @@ namespace UnityEngine
                         if (mb != null && !mb.destroyed)
                         {
                             mb.StopAllCoroutines();
-                            CancelInvoke(mb, null);
                             if (mb.awoken) Message(mb, "OnDestroy");
                         }
                     }
@@ -300,7 +290,6 @@ namespace UnityEngine
                 {
                     Disable(mb);
                     mb.StopAllCoroutines();
-                    CancelInvoke(mb, null);
                     if (mb.awoken) Message(mb, "OnDestroy");
                 }
                 c.destroyed = true;
@@ -326,35 +315,6 @@ namespace UnityEngine
                 }
             }
             foreach (Object o in due) DestroyNow(o);
-        }
-
-        // ---- Invoke / InvokeRepeating ----
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            invocations.Add(new Invocation { owner = owner, method = method, time = Time.timeD + time, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invocations.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invocations.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        static void RunInvocations()
-        {
-            foreach (Invocation inv in invocations.ToArray())
-            {
-                if (!invocations.Contains(inv) || inv.time > Time.timeD + 1e-6) continue;
-                if (inv.owner.destroyed) { invocations.Remove(inv); continue; }
-                if (!inv.owner.gameObject_.activeInHierarchy) continue;
-                if (inv.repeat > 0) inv.time += inv.repeat; else invocations.Remove(inv);
-                Invoke(inv.owner, inv.method, null, false);
-            }
         }
 
         // ---- frame ----
@@ -407,7 +367,6 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in Live())
                     if (mb.live && mb.started) Message(mb, "Update");
 
-                RunInvocations();
                 foreach (Coroutine co in coroutines.ToArray())
                     if (co.Ready(false) && co.owner.gameObject_.activeInHierarchy) co.Advance();
 
@@ -577,7 +536,6 @@ namespace UnityEngine
             objects.RemoveAll(go => go.destroyed);
             coroutines.RemoveAll(co => co.owner.destroyed);
             destroyQueue.Clear();
-            invocations.RemoveAll(i => i.owner.destroyed);
             overlapping.Clear();
             guiDepth.Clear();
             scenes.Clear();

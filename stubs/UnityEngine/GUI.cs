@@ -9,28 +9,12 @@ namespace UnityEngine
     public class GUIStyle
     {
         public static GUIStyle none { get { return new GUIStyle(); } }
-        public string name = "";
-        public int fontSize;
-        public bool wordWrap;
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { if (other != null) { name = other.name; fontSize = other.fontSize; wordWrap = other.wordWrap; } }
     }
 
     public class GUIContent
     {
-        public static GUIContent none { get { return new GUIContent(); } }
-        public string text = "";
-        public Texture image;
-        public string tooltip = "";
         public GUIContent() { }
-        public GUIContent(string text) { this.text = text; }
-        public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-    }
-
-    public class GUISkin : Object
-    {
-        public GUIStyle button = new GUIStyle(), label = new GUIStyle(), box = new GUIStyle();
     }
 
     public static class GUI
@@ -41,14 +25,8 @@ namespace UnityEngine
 
         public static int depth { get; set; }
         public static bool enabled { get; set; } = true;
-        public static Color color { get; set; } = Color.white;
-        public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
-        public static GUISkin skin { get; set; } = new GUISkin();
-        public static bool changed { get; set; }
 
         internal static void SetClick(float x, float y) { click = new Vector2(x, y); }
-        internal static bool ClickPending { get { return click.HasValue; } }
 
         internal static void BeginBehaviour()
         {
@@ -93,13 +71,8 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Label(Rect position, Texture image) { }
-        public static void Box(Rect position, string text) { }
-        public static void Box(Rect position, string text, GUIStyle style) { }
-        public static void DrawTexture(Rect position, Texture image) { }
 
         public static void BeginGroup(Rect position) { BeginGroup(position, GUIStyle.none); }
-        public static void BeginGroup(Rect position, string text) { BeginGroup(position, GUIStyle.none); }
-        public static void BeginGroup(Rect position, Texture image) { BeginGroup(position, GUIStyle.none); }
 
         public static void BeginGroup(Rect position, GUIStyle style)
         {
@@ -117,11 +90,6 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawIcon(Vector3 center, string name) { }
-        public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
     }
 }

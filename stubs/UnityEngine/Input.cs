@@ -27,19 +27,12 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return mouse; } }
-        public static bool multiTouchEnabled { get; set; }
-        public static int touchCount { get { return 0; } }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key) || (key == KeyCode.Mouse0 && down); }
-        public static bool GetKey(KeyCode key) { return keysHeld.Contains(key) || (key == KeyCode.Mouse0 && held); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key) || (key == KeyCode.Mouse0 && up); }
-
-        public static bool anyKey { get { return keysHeld.Count > 0 || held; } }
-        public static bool anyKeyDown { get { return keysDown.Count > 0 || down; } }
 
         public static void ResetInputAxes()
         {
@@ -87,8 +80,6 @@ namespace UnityEngine
         }
 
         internal static void EndFrame() { }
-
-        internal static bool Pending { get { lock (queue) return queue.Count > 0; } }
 
         internal static void Reset()
         {

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's 2D physics queries and colliders (Unity engine, not available here):
 // CircleCollider2D and BoxCollider2D shapes in world space (position, rotation and scale of their
-// transform), Physics2D.OverlapCircleAll / RaycastAll / Raycast, RaycastHit2D, a plain Rigidbody2D.
+// transform), Physics2D.OverlapCircleAll / RaycastAll, RaycastHit2D.
 // The frame step sends OnTriggerEnter2D when two colliders start to overlap (see Engine.Triggers).
 using System;
 using System.Collections.Generic;
@@ -11,9 +11,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset = Vector2.zero;
-        public PhysicsMaterial2D sharedMaterial;
-
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
 
         internal bool InScene
         {
@@ -49,26 +46,12 @@ namespace UnityEngine
         // distance along the (normalized) ray to the first contact, or -1
         internal abstract float RayEntry(Vector2 origin, Vector2 dir, out Vector2 normal);
 
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 c = WorldCenter;
-                Vector2 e = Extents();
-                return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(e.x * 2f, e.y * 2f, 0f));
-            }
-        }
-
         internal abstract Vector2 Extents();
-
-        public bool OverlapPoint(Vector2 point) { return OverlapsCircle(point, 0f); }
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
-
-        public Vector2 center { get { return offset; } set { offset = value; } }
 
         internal float WorldRadius
         {
@@ -115,8 +98,6 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-
-        public Vector2 center { get { return offset; } set { offset = value; } }
 
         internal Vector2 Half
         {
@@ -193,35 +174,6 @@ namespace UnityEngine
         }
     }
 
-    public class PhysicsMaterial2D : Object
-    {
-        public float bounciness;
-        public float friction = 0.4f;
-    }
-
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity = Vector2.zero;
-        public float angularVelocity;
-        public float mass = 1f;
-        public float gravityScale = 1f;
-        public bool isKinematic;
-        public bool fixedAngle;
-
-        public Vector2 position
-        {
-            get { Vector3 p = transform.position; return new Vector2(p.x, p.y); }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
-        public void MovePosition(Vector2 p) { position = p; }
-        public void AddForce(Vector2 force) { velocity += force / Mathf.Max(mass, 1e-6f) * Time.fixedDeltaTime; }
-        public bool IsSleeping() { return false; }
-        public void WakeUp() { }
-    }
-
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
@@ -229,20 +181,13 @@ namespace UnityEngine
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
         public float fraction { get; internal set; }
-        public Vector2 centroid { get { return point; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers = true;
 
         static List<Collider2D> Colliders(int layerMask)
@@ -267,22 +212,6 @@ namespace UnityEngine
             return Colliders(layerMask).FindAll(c => c.OverlapsCircle(point, radius)).ToArray();
         }
 
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask, float minDepth, float maxDepth)
-        {
-            return OverlapCircleAll(point, radius, layerMask);
-        }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius) { return OverlapCircle(point, radius, DefaultRaycastLayers); }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
-        {
-            Collider2D[] all = OverlapCircleAll(point, radius, layerMask);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point) { return OverlapCircle(point, 0f); }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers); }
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -308,18 +237,5 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
         }
-
-        static RaycastHit2D First(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            RaycastHit2D[] all = RaycastAll(origin, direction, distance, layerMask);
-            return all.Length > 0 ? all[0] : new RaycastHit2D();
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return First(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return First(origin, direction, distance, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return First(origin, direction, distance, layerMask); }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2) { }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
     }
 }

@@ -10,11 +10,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public sealed class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
-    }
-
     public static class PlayerPrefs
     {
         static readonly object gate = new object();
@@ -55,8 +50,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal static void Unload() { lock (gate) values = null; }
 
         public static void Save()
         {
@@ -107,7 +100,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static int GetInt(string key) { return Get(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public static float GetFloat(string key) { return Get(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
@@ -117,17 +109,6 @@ namespace UnityEngine
         {
             if (key == null) return false;
             lock (gate) return Values().ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (key == null) return;
-            lock (gate) Values().Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            lock (gate) Values().Clear();
         }
     }
 }

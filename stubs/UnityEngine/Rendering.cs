@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        public static Shader Find(string name) { var s = new Shader(); s.name = name; return s; }
     }
 
     public class Material : Object
@@ -17,11 +16,9 @@ namespace UnityEngine
         public Texture mainTexture;
         public Vector2 mainTextureOffset = Vector2.zero;
         public Vector2 mainTextureScale = Vector2.one;
-        public int renderQueue = 2000;
         readonly System.Collections.Generic.Dictionary<string, Vector2> offsets = new System.Collections.Generic.Dictionary<string, Vector2>();
 
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
 
         public Material(Material source)
         {
@@ -39,18 +36,6 @@ namespace UnityEngine
             if (propertyName == "_MainTex") mainTextureOffset = offset;
             offsets[propertyName] = offset;
         }
-
-        public Vector2 GetTextureOffset(string propertyName)
-        {
-            Vector2 v;
-            if (propertyName == "_MainTex") return mainTextureOffset;
-            return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-        }
-
-        public void SetColor(string propertyName, Color c) { if (propertyName == "_Color") color = c; }
-        public Color GetColor(string propertyName) { return color; }
-        public void SetFloat(string propertyName, float value) { }
-        public void SetTexture(string propertyName, Texture t) { if (propertyName == "_MainTex") mainTexture = t; }
     }
 
     public class Texture : Object
@@ -60,19 +45,9 @@ namespace UnityEngine
         public virtual int height { get { return h; } set { h = value; } }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
-
     public class Texture2D : Texture
     {
-        public TextureFormat format = TextureFormat.RGBA32;
-
         public Texture2D(int width, int height) { w = width; h = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
-
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-
-        public byte[] EncodeToPNG() { return Application.BlankPng(Math.Max(1, w), Math.Max(1, h)); }
 
         // Reads the image size from PNG or JPEG bytes; anything else gives false and an 8x8 texture.
         public bool LoadImage(byte[] data)
@@ -127,8 +102,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
-
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
@@ -158,11 +131,6 @@ namespace UnityEngine
             s.name = texture != null ? texture.name : "";
             return s;
         }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit);
-        }
     }
 
     public class Renderer : Component
@@ -171,12 +139,6 @@ namespace UnityEngine
         public Material sharedMaterial;
         [NonSerialized] Material instance;
         public string sortingLayerName = "Default";
-        public int sortingOrder;
-        public int sortingLayerID;
-        public bool castShadows;
-        public bool receiveShadows;
-
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
         // like Unity: the first use of .material gives this renderer its own copy of the shared material
         public Material material
@@ -197,12 +159,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] materials
-        {
-            get { return new[] { material }; }
-            set { material = value != null && value.Length > 0 ? value[0] : null; }
-        }
-
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }
@@ -212,7 +168,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
 
         public override Bounds bounds
         {
@@ -230,21 +185,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public bool useWorldSpace = true;
         public float startWidth = 1f, endWidth = 1f;
-        public Color startColor = Color.white, endColor = Color.white;
-        Vector3[] positions = new Vector3[2];
-
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set { Array.Resize(ref positions, Math.Max(0, value)); }
-        }
 
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-        public void SetVertexCount(int count) { positionCount = count; }
-        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 }

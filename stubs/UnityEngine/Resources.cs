@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity engine, not available here): Load returns a
 // prefab the host registered under that path, else a TextAsset read from
 // <Host.DataPath>/Resources/<path> with the extension .json, .txt, .bytes or none, else null.
-using System;
 using System.IO;
 using System.Text;
 
@@ -12,7 +11,6 @@ namespace UnityEngine
         readonly byte[] data;
 
         public TextAsset() : this(new byte[0]) { }
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
         internal TextAsset(byte[] data) { this.data = data; }
 
         public string text
@@ -23,8 +21,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, start, data.Length - start);
             }
         }
-
-        public byte[] bytes { get { return (byte[])data.Clone(); } }
 
         public override string ToString() { return text; }
     }
@@ -51,15 +47,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object o = Load(path);
-            return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-        }
-
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-        public static void UnloadUnusedAssets() { }
     }
 }

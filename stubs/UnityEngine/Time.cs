@@ -8,16 +8,11 @@ namespace UnityEngine
         static float timeScale_ = 1f;
 
         public static float time { get { return (float)timeD; } }
-        public static float timeSinceLevelLoad { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledD; } }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float realtimeSinceStartup { get { return (float)realD; } }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return (float)timeD; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float timeScale
         {

@@ -42,13 +42,5 @@ namespace UnityEngine
                 return (int)(min - (long)(rng.NextDouble() * ((long)min - max)));
             }
         }
-
-        public static Vector2 insideUnitCircle {
-            get {
-                float angle = value * 2f * Mathf.PI;
-                float r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
-        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Rect (Unity engine, not available here): x/y position and width/height, with
-// min/max/center/size views; Contains includes the min edges and excludes the max edges.
+// center/size views; Contains includes the min edges and excludes the max edges.
 using System;
 using System.Globalization;
 
@@ -14,15 +14,6 @@ namespace UnityEngine
         public float height;
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-        public Rect(Rect source) : this(source.x, source.y, source.width, source.height) { }
-
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
-
-        public Vector2 position {
-            get { return new Vector2(x, y); }
-            set { x = value.x; y = value.y; }
-        }
 
         public Vector2 size {
             get { return new Vector2(width, height); }
@@ -56,19 +47,9 @@ namespace UnityEngine
             set { height = value - y; }
         }
 
-        public Vector2 min { get { return new Vector2(xMin, yMin); } }
-        public Vector2 max { get { return new Vector2(xMax, yMax); } }
-
         public bool Contains(Vector2 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
