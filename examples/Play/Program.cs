@@ -27,7 +27,7 @@
 //   bigad                         as the app does: AdSDK.InitAdSDK, then AdSDK.InitTableScreenAd (fetches the
 //                                 full-screen ads and downloads their images; settle to let them arrive)
 //   notify <name>                 NotificationCenter.DefaultCenter.SendMessage(name), e.g. notify ShowTableScreenAd
-//   setprefs <key> int|float|string <value>   write a PlayerPrefs value (e.g. User_Diamonds) and save
+//   control joy|drag              the stored control mode, as the player picks it on the settings page
 //   seed <n>                      seed UnityEngine.Random, so a run repeats
 //   screen <w> <h> [dpi]          the device's screen size in pixels and density
 //   show                          print the scene: active panels, label texts and sprites, player,
@@ -157,9 +157,10 @@ namespace Play
                     Need(a, 2);
                     NotificationCenter.DefaultCenter.SendMessage(a[1]);
                     break;
-                case "setprefs":
-                    Need(a, 4);
-                    SetPrefs(a[1], a[2], string.Join(" ", a, 3, a.Length - 3));
+                case "control":
+                    Need(a, 2);
+                    UserDataManager.Instance.IsUseJoy = a[1] == "joy";
+                    UserDataManager.Instance.Save();
                     break;
                 case "seed":
                     Need(a, 2);
@@ -257,18 +258,6 @@ namespace Play
             string path = go.name;
             for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
             return path;
-        }
-
-        static void SetPrefs(string key, string type, string value)
-        {
-            switch (type)
-            {
-                case "int": PlayerPrefs.SetInt(key, int.Parse(value, CultureInfo.InvariantCulture)); break;
-                case "float": PlayerPrefs.SetFloat(key, F(value)); break;
-                case "string": PlayerPrefs.SetString(key, value); break;
-                default: throw new ArgumentException("setprefs <key> int|float|string <value>");
-            }
-            PlayerPrefs.Save();
         }
 
         // ---- show ----
