@@ -197,6 +197,7 @@ namespace Play
                 Host.Step();
                 frames++;
             }
+            if (Host.QuitRequested) return;
             if (FindActive(name) == null)
                 Console.WriteLine("! no " + name + " after " + maxSeconds.ToString(CultureInfo.InvariantCulture) + " s");
             else

@@ -1,5 +1,5 @@
 // Plain stand-in for the game's server (Config.ServerName, http://ads-center.example), not the real server:
-// the little HTTP/1.1 reading and writing it needs (request line, headers, Content-Length or chunked body,
+// the little HTTP/1.1 reading and writing it needs (request line, headers, Content-Length body,
 // absolute-form proxy targets as sent through http_proxy, or origin-form; one answer, then Connection: close).
 using System;
 using System.Collections.Generic;
@@ -53,17 +53,8 @@ namespace AdsCenter
                 }
             }
 
-            string expect;
-            if (req.Headers.TryGetValue("Expect", out expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase)) {
-                byte[] cont = Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n");
-                stream.Write(cont, 0, cont.Length);
-                stream.Flush();
-            }
-
-            string te, cl;
-            if (req.Headers.TryGetValue("Transfer-Encoding", out te) && te.IndexOf("chunked", StringComparison.OrdinalIgnoreCase) >= 0) {
-                req.Body = ReadChunked(stream);
-            } else if (req.Headers.TryGetValue("Content-Length", out cl)) {
+            string cl;
+            if (req.Headers.TryGetValue("Content-Length", out cl)) {
                 req.Body = ReadExactly(stream, int.Parse(cl.Trim(), CultureInfo.InvariantCulture));
             }
 
@@ -87,8 +78,6 @@ namespace AdsCenter
                 req.Headers.TryGetValue("Content-Type", out type);
                 if (type == null || type.IndexOf("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase) >= 0) {
                     ParseForm(Encoding.UTF8.GetString(req.Body), req.Params);
-                } else if (type.IndexOf("multipart/form-data", StringComparison.OrdinalIgnoreCase) >= 0) {
-                    ParseMultipart(req.Body, type, req.Params);
                 }
             }
             return req;
@@ -113,35 +102,6 @@ namespace AdsCenter
         static string Unescape(string s)
         {
             return Uri.UnescapeDataString(s.Replace('+', ' '));
-        }
-
-        // WWWForm may send multipart when it holds binary fields; the game only sends text fields.
-        static void ParseMultipart(byte[] body, string type, Dictionary<string, string> into)
-        {
-            int b = type.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
-            if (b < 0) {
-                return;
-            }
-            string boundary = "--" + type.Substring(b + 9).Trim().Trim('"');
-            string text = Encoding.UTF8.GetString(body);
-            foreach (string part in text.Split(new[] { boundary }, StringSplitOptions.None)) {
-                int split = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-                if (split < 0) {
-                    continue;
-                }
-                string head = part.Substring(0, split);
-                int n = head.IndexOf("name=\"", StringComparison.OrdinalIgnoreCase);
-                if (n < 0) {
-                    continue;
-                }
-                int end = head.IndexOf('"', n + 6);
-                string name = head.Substring(n + 6, end - n - 6);
-                string value = part.Substring(split + 4);
-                if (value.EndsWith("\r\n", StringComparison.Ordinal)) {
-                    value = value.Substring(0, value.Length - 2);
-                }
-                into[name] = value;
-            }
         }
 
         static string ReadLine(Stream stream)
@@ -178,28 +138,6 @@ namespace AdsCenter
                 done += n;
             }
             return buffer;
-        }
-
-        static byte[] ReadChunked(Stream stream)
-        {
-            var body = new MemoryStream();
-            while (true) {
-                string sizeLine = ReadLine(stream);
-                if (sizeLine == null) {
-                    throw new EndOfStreamException("chunked body cut off");
-                }
-                int semi = sizeLine.IndexOf(';');
-                int size = int.Parse(semi < 0 ? sizeLine.Trim() : sizeLine.Substring(0, semi).Trim(), NumberStyles.HexNumber);
-                if (size == 0) {
-                    string trailer;
-                    while ((trailer = ReadLine(stream)) != null && trailer.Length > 0) {
-                    }
-                    return body.ToArray();
-                }
-                byte[] chunk = ReadExactly(stream, size);
-                body.Write(chunk, 0, chunk.Length);
-                ReadLine(stream);
-            }
         }
     }
 

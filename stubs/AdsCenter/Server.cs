@@ -171,11 +171,8 @@ namespace AdsCenter
             }
             if (req.Method == "GET" && req.Path.StartsWith("/static/", StringComparison.Ordinal)) {
                 string lower = req.Path.ToLowerInvariant();
-                if (lower.EndsWith(".png", StringComparison.Ordinal)) {
+                if (lower.EndsWith(".png", StringComparison.Ordinal) || lower.EndsWith(".jpg", StringComparison.Ordinal)) {
                     return Answer.Bytes(Images.Png, "image/png");
-                }
-                if (lower.EndsWith(".jpg", StringComparison.Ordinal) || lower.EndsWith(".jpeg", StringComparison.Ordinal)) {
-                    return Answer.Bytes(Images.Jpeg, "image/jpeg");
                 }
             }
             if (req.Method == "GET" && req.Path.StartsWith("/download/", StringComparison.Ordinal)) {

@@ -10,32 +10,30 @@ namespace Android
     {
         public const string ObjectName = "NativeCodeExternalObject";
 
-        // "friend" or "circle", then the title/text/url of a message or the image of a screenshot share
+        // "friend" or "circle", then the title/url of a message or the image of a screenshot share
         public static string LastTarget { get; private set; }
         public static string LastTitle { get; private set; }
-        public static string LastText { get; private set; }
         public static string LastUrl { get; private set; }
         public static string LastImage { get; private set; }
 
         public static void sendMessage(string title, string imageName, string text, string level, string url, string target)
         {
             Debug.Log("[WeixinService] sendMessage " + target + " \"" + title + "\" " + imageName + " \"" + text + "\" " + level + " " + url);
-            Keep(target, title, text, url, imageName);
+            Keep(target, title, url, imageName);
             Host.UnitySendMessage(ObjectName, "WeixinShareSuccess", "");
         }
 
         public static void sendImage(string image, string thumb, string target)
         {
             Debug.Log("[WeixinService] sendImage " + target + " " + image + " " + thumb);
-            Keep(target, null, null, null, image);
+            Keep(target, null, null, image);
             Host.UnitySendMessage(ObjectName, "WeixinShareSuccess", "");
         }
 
-        static void Keep(string target, string title, string text, string url, string image)
+        static void Keep(string target, string title, string url, string image)
         {
             LastTarget = target;
             LastTitle = title;
-            LastText = text;
             LastUrl = url;
             LastImage = image;
         }

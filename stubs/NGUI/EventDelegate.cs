@@ -1,6 +1,6 @@
-// Stand-in for NGUI's EventDelegate (NGUI kit, not available here): a callback set up either as a C#
-// delegate or as a target behaviour plus the name of one of its parameterless methods (private ones too),
-// the way NGUI's inspector wires tween/button events.
+// Stand-in for NGUI's EventDelegate (NGUI kit, not available here): a callback set up as a target
+// behaviour plus the name of one of its parameterless methods (private ones too), the way NGUI's
+// inspector wires tween/button events.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,13 +9,8 @@ using UnityEngine;
 [Serializable]
 public class EventDelegate
 {
-    public delegate void Callback();
-
     public MonoBehaviour target;
     public string methodName;
-    public bool oneShot;
-
-    Callback mCallback;
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
@@ -25,10 +20,6 @@ public class EventDelegate
 
     public bool Execute()
     {
-        if (mCallback != null) {
-            mCallback();
-            return true;
-        }
         if (target == null || string.IsNullOrEmpty(methodName)) return false;
 
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -50,7 +41,6 @@ public class EventDelegate
         foreach (EventDelegate del in list.ToArray()) {
             if (del == null) continue;
             del.Execute();
-            if (del.oneShot) list.Remove(del);
         }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for Soomla's store item model (Soomla Unity store, not available here): virtual items, currencies,
 // currency packs, goods, non-consumables, categories and market items, as plain data.
-// The purchase type (Soomla.PurchaseType, PurchaseWithMarket, PurchaseWithVirtualItem) is declared in src/,
-// which this assembly cannot see, so it is kept here as an object and read by its field names.
-using System.Collections.Generic;
+// The purchase type (Soomla.PurchaseType, PurchaseWithMarket) is declared in src/, which this assembly
+// cannot see, so it is kept here as an object and its MarketItem read by field name.
 
 namespace Soomla
 {
@@ -30,8 +29,7 @@ namespace Soomla
 
     public abstract class PurchasableVirtualItem : VirtualItem
     {
-        // A Soomla.PurchaseType from src/: PurchaseWithMarket (field MarketItem) or PurchaseWithVirtualItem
-        // (fields ItemId, Amount).
+        // A Soomla.PurchaseType from src/: PurchaseWithMarket (field MarketItem).
         public object PurchaseType;
 
         protected PurchasableVirtualItem(string name, string description, string itemId, object purchaseType)
@@ -83,35 +81,19 @@ namespace Soomla
         }
     }
 
+    // named by src's event handlers only; no good of these kinds is made
     public class EquippableVG : VirtualGood
     {
-        public EquippableVG(string name, string description, string itemId, object purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-        }
+        EquippableVG() : base(null, null, null, null) { }
     }
 
     public class UpgradeVG : VirtualGood
     {
-        public string GoodItemId;
-
-        public UpgradeVG(string goodItemId, string name, string description, string itemId, object purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-            GoodItemId = goodItemId;
-        }
+        UpgradeVG() : base(null, null, null, null) { }
     }
 
     public class VirtualCategory
     {
-        public string Name;
-        public List<string> GoodItemIds;
-
-        public VirtualCategory(string name, List<string> goodItemIds)
-        {
-            Name = name;
-            GoodItemIds = goodItemIds;
-        }
     }
 
     public class MarketItem

@@ -35,7 +35,6 @@ namespace HTTP
 
         public Response response;
         public Exception exception;
-        public bool isDone;
 
         public Request(string method, string uri)
         {
@@ -86,7 +85,6 @@ namespace HTTP
                 }
                 try {
                     Host.RunOnMainThread(() => {
-                        isDone = true;
                         if (exception == null) {
                             if (onResponse != null) onResponse(response);
                         } else if (onError != null) {

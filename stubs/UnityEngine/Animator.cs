@@ -14,16 +14,12 @@ namespace UnityEngine
         public RuntimeAnimatorController(string name) { this.name = name; }
     }
 
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-
     public class Animator : Behaviour
     {
         internal struct StateDef { public float length; public string endEvent; }
         internal static readonly Dictionary<string, StateDef> states = new Dictionary<string, StateDef>();
 
         RuntimeAnimatorController controller;
-        public float speed = 1f;
-        public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
 
         [NonSerialized] string state;
         [NonSerialized] float stateTime;
@@ -75,8 +71,7 @@ namespace UnityEngine
         internal void Tick(float scaledDelta)
         {
             if (state == null || ended) return;
-            float dt = updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : scaledDelta;
-            stateTime += dt * speed;
+            stateTime += scaledDelta;
             StateDef def;
             if (!Find(out def) || stateTime + 1e-5f < def.length) return;
             ended = true;

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's coroutine types (Unity engine, not available here): Coroutine,
-// YieldInstruction, WaitForSeconds (scaled time), WaitForEndOfFrame and
+// YieldInstruction, WaitForSeconds (scaled time) and
 // CustomYieldInstruction (waits while keepWaiting is true; other stand-ins build real-time waits on it).
 using System;
 using System.Collections;
@@ -14,8 +14,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -37,7 +35,6 @@ namespace UnityEngine
         double resumeTime = double.NegativeInfinity;
         CustomYieldInstruction custom;
         Coroutine waitOn;
-        internal bool atEndOfFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -55,11 +52,9 @@ namespace UnityEngine
             Engine.coroutines.Remove(this);
         }
 
-        internal bool Ready(bool endOfFramePhase)
+        internal bool Ready()
         {
             if (done) return false;
-            if (atEndOfFrame) return endOfFramePhase;
-            if (endOfFramePhase) return false;
             if (Time.frameCount < resumeFrame) return false;
             if (Time.timeD + 1e-6 < resumeTime) return false;
             if (waitOn != null && !waitOn.done) return false;
@@ -71,7 +66,6 @@ namespace UnityEngine
         {
             custom = null;
             waitOn = null;
-            atEndOfFrame = false;
             resumeTime = double.NegativeInfinity;
             while (!done)
             {
@@ -96,10 +90,6 @@ namespace UnityEngine
                 if (y is WaitForSeconds)
                 {
                     resumeTime = Time.timeD + ((WaitForSeconds)y).seconds;
-                }
-                else if (y is WaitForEndOfFrame)
-                {
-                    atEndOfFrame = true;
                 }
                 else if (y is Coroutine)
                 {

@@ -345,6 +345,8 @@ namespace UnityEngine
 
         internal static void Frame()
         {
+            // as the phone's app ends, no frame runs once Application.Quit was called
+            if (Host.QuitRequested) return;
             if (inFrame) throw new InvalidOperationException("Host.Step called from inside a frame");
             inFrame = true;
             try
@@ -364,12 +366,6 @@ namespace UnityEngine
                     mb.started = true;
                     Message(mb, "Start");
                 }
-                foreach (MonoBehaviour mb in Live())
-                    if (mb.live && mb.started) Message(mb, "Update");
-
-                foreach (Coroutine co in coroutines.ToArray())
-                    if (co.Ready(false) && co.owner.gameObject_.activeInHierarchy) co.Advance();
-
                 if (Time.timeScale > 0)
                 {
                     fixedAccumulator += Time.deltaTime;
@@ -382,7 +378,10 @@ namespace UnityEngine
                 }
 
                 foreach (MonoBehaviour mb in Live())
-                    if (mb.live && mb.started) Message(mb, "LateUpdate");
+                    if (mb.live && mb.started) Message(mb, "Update");
+
+                foreach (Coroutine co in coroutines.ToArray())
+                    if (co.Ready() && co.owner.gameObject_.activeInHierarchy) co.Advance();
 
                 foreach (Animator anim in SceneComponents<Animator>())
                     if (anim.enabled && !anim.destroyed) anim.Tick(Time.deltaTime);
@@ -390,9 +389,6 @@ namespace UnityEngine
                 if (Time.timeScale > 0) Triggers();
 
                 RunGUI();
-
-                foreach (Coroutine co in coroutines.ToArray())
-                    if (co.Ready(true)) co.Advance();
 
                 ProcessDestroys();
 
@@ -495,8 +491,6 @@ namespace UnityEngine
                 loadedLevel = index;
                 loadedLevelName = scenes[index].Key;
                 Load(scenes[index].Value);
-                foreach (MonoBehaviour mb in Live())
-                    Invoke(mb, "OnLevelWasLoaded", index, true);
             }
             else
             {

@@ -94,7 +94,7 @@ namespace UnityEngine
             while (true)
             {
                 Step();
-                if (Volatile.Read(ref Engine.workCount) == 0 && Engine.mainThreadQueue.IsEmpty) return;
+                if (QuitRequested || Volatile.Read(ref Engine.workCount) == 0 && Engine.mainThreadQueue.IsEmpty) return;
                 if (DateTime.UtcNow > end)
                 {
                     Debug.LogWarning("Host.Settle: background work still pending after " + timeoutMs + " ms");

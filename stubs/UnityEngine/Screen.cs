@@ -7,13 +7,11 @@ namespace UnityEngine
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
         public static float dpi { get; set; } = 320f;
-        public static bool fullScreen { get; set; } = true;
 
         public static void SetResolution(int w, int h, bool full)
         {
             width = w;
             height = h;
-            fullScreen = full;
         }
 
         internal static void Reset()
@@ -21,7 +19,6 @@ namespace UnityEngine
             width = 1280;
             height = 720;
             dpi = 320f;
-            fullScreen = true;
         }
     }
 }

@@ -4,12 +4,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double timeD, realD, unscaledD;
+        internal static double timeD, realD;
         static float timeScale_ = 1f;
 
         public static float time { get { return (float)timeD; } }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return (float)realD; } }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -24,16 +23,14 @@ namespace UnityEngine
         {
             frameCount++;
             realD += realSeconds;
-            unscaledD += realSeconds;
-            unscaledDeltaTime = realSeconds;
             deltaTime = realSeconds * timeScale_;
             timeD += deltaTime;
         }
 
         internal static void Reset()
         {
-            timeD = 0; unscaledD = 0;
-            deltaTime = 0; unscaledDeltaTime = 0;
+            timeD = 0;
+            deltaTime = 0;
             frameCount = 0;
             timeScale_ = 1f;
             fixedDeltaTime = 0.02f;

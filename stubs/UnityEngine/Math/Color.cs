@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Color and Color32 (Unity engine, not available here): RGBA colour values.
+// Stand-in for UnityEngine's Color (Unity engine, not available here): RGBA colour values.
 using System;
 using System.Globalization;
 
@@ -39,18 +39,5 @@ namespace UnityEngine
             CultureInfo c = CultureInfo.InvariantCulture;
             return "RGBA(" + r.ToString("F3", c) + ", " + g.ToString("F3", c) + ", " + b.ToString("F3", c) + ", " + a.ToString("F3", c) + ")";
         }
-    }
-
-    [Serializable]
-    public struct Color32
-    {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
 }
