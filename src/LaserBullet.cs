@@ -39,8 +39,7 @@ public class LaserBullet : DamageOverTimeBullet
             materialOffset.x += Time.deltaTime * aniDir * scrollSpeed;
             renderer.material.mainTextureOffset = materialOffset;
             renderer.material.SetTextureOffset("_NoiseTex", new Vector2(-Time.time * aniDir * scrollSpeed, 0f));
-            // Width pulses between minWidth and 1 regardless of maxWidth.
-            float pulse = Mathf.PingPong(Time.time * pulseSpeed, 1f);
+            float pulse = Mathf.PingPong(Time.time * pulseSpeed, maxWidth);
             if (pulse < minWidth) {
                 pulse = minWidth;
             }

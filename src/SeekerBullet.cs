@@ -30,8 +30,7 @@ public class SeekerBullet : Bullet
             {
                 Vector3 dts = Target.transform.position - tr.position;
                 Quaternion normal = Quaternion.FromToRotation(Vector3.up, dts);
-                // Turns at most 30 degrees per second, independent of rotateSpeed.
-                Quaternion to = Quaternion.RotateTowards(tr.rotation, normal, 30f * Time.deltaTime);
+                Quaternion to = Quaternion.RotateTowards(tr.rotation, normal, rotateSpeed * Time.deltaTime);
                 tr.rotation = to;
                 float distance = speed * Time.deltaTime;
                 tr.Translate(tr.up * distance, Space.World);

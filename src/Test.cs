@@ -18,9 +18,7 @@ public class Test : MonoBehaviour
     void Update()
     {
         Debug.Log("Time.time:" + Time.time);
-        // Mathf.Lerp clamps t to 0..1; Time.time is never negative, so t exceeds 1 and f always
-        // equals maximum.
-        var f = Mathf.Lerp(minimum, maximum, Time.time + 63512);
+        var f = Mathf.Lerp(minimum, maximum, Time.time);
         Debug.Log("f:" + f);
         var q = Mathf.LerpAngle(0, 90, 1080);
         transform.position = new Vector3(f, 0, 0);

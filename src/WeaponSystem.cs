@@ -99,8 +99,6 @@ public class WeaponSystem : MonoBehaviour
 			enemy.isOnFire = true;
 		}
 
-		// Both branches pass the same callback, so completion runs once per weapon that fired, and
-		// the earliest callback clears isOnFire.
 		foreach (var weapon in weapons) {
 			if (weapon == slowestWeapon) {
 				weapon.Fire(direction, roleRotation, targetObject, () => {
@@ -112,14 +110,7 @@ public class WeaponSystem : MonoBehaviour
 					}
 				});
 			} else {
-				weapon.Fire(direction, roleRotation, targetObject, () => {
-					if (enemy != null) {
-						enemy.isOnFire = false;
-					}
-					if (completion != null) {
-						completion();
-					}
-				});
+				weapon.Fire(direction, roleRotation, targetObject);
 			}
 		}
 	}

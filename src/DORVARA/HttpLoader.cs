@@ -55,14 +55,10 @@ namespace DORVARA
 			}
 		}
 		
-		/// <summary>
-		/// The loaded and total arguments are passed in that order to a constructor whose
-		/// parameters are named total then loaded.
-		/// </summary>
 		protected void NotifyLoadProgress (int loaded, int total)
 		{
 			if (LoadProgress != null) {
-				LoadProgress (this, new LoadProgressEventArgs (loaded, total));
+				LoadProgress (this, new LoadProgressEventArgs (total, loaded));
 			}
 		}
 		

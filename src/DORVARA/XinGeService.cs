@@ -23,14 +23,28 @@ public static class XinGeService {
 		}
 	
 		public static void DelTag(string tag){
+			Debug.Log ("del tag in Unity:"+ tag);
 			if(Application.platform == RuntimePlatform.OSXEditor){
 				return;
+			}
+			AndroidJavaClass xinGeService = new AndroidJavaClass("com.renlaro.service.XinGeService");
+			try{
+				xinGeService.CallStatic("delTag",new object[]{tag});
+			}catch(System.Exception e){
+				Debug.LogWarning("com.renlaro.service.XinGeService:"+e.ToString());
 			}
 		}
 		
 		public static void LogoutDevice(){
+			Debug.Log ("logout device in Unity");
 			if(Application.platform == RuntimePlatform.OSXEditor){
 				return;
+			}
+			AndroidJavaClass xinGeService = new AndroidJavaClass("com.renlaro.service.XinGeService");
+			try{
+				xinGeService.CallStatic("logoutDevice");
+			}catch(System.Exception e){
+				Debug.LogWarning("com.renlaro.service.XinGeService:"+e.ToString());
 			}
 		}
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the Java class com.renlaro.service.XinGeService (XinGe push SDK on the phone; Android device and push
-// service not available here): keeps the tags set on the device. The device sends no answer.
+// service not available here): keeps the tags set on the device, forgotten on logout. The device sends no answer.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,6 +16,18 @@ namespace Android
             if (!Tags.Contains(tag)) {
                 Tags.Add(tag);
             }
+        }
+
+        public static void delTag(string tag)
+        {
+            Debug.Log("[XinGeService] delTag " + tag);
+            Tags.Remove(tag);
+        }
+
+        public static void logoutDevice()
+        {
+            Debug.Log("[XinGeService] logoutDevice");
+            Tags.Clear();
         }
     }
 }

@@ -274,7 +274,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TestBehaviour_LetsItsChildrenGoAndSitsAtMaximum()
+        public void TestBehaviour_LetsItsChildrenGoAndMovesFromMinimumToMaximum()
         {
             World.Fresh();
             Test test = null;
@@ -288,8 +288,9 @@ namespace Game.Tests
             Host.Step(2);
             Assert.Null(child.transform.parent);
             Assert.Equal(new Vector3(1, 2, 0), child.transform.position);
+            Assert.InRange(test.transform.position.x, 10f, 10.5f);
+            Host.StepSeconds(1);
             Assert.Equal(new Vector3(20, 0, 0), test.transform.position);
-            Assert.True(World.Logged("f:20"));
         }
 
         [Fact]

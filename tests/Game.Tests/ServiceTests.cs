@@ -372,21 +372,11 @@ namespace Game.Tests
 
         // ---- 18. HTTP service plugins
 
-        const string MockConfig = @"{ ""enabled"": true, ""mocks"": [
-  { ""url"": ""http://ads-center.example/adblock/"", ""enabled"": true, ""valueKey"": ""off"",
-    ""values"": [ { ""on"": ""{\""code\"":0,\""channel\"":{\""gdt\"":1}}"" }, { ""off"": ""{\""code\"":0,\""channel\"":{\""gdt\"":0}}"" } ] },
-  { ""url"": ""http://ads-center.example/app/list/"", ""enabled"": false, ""valueKey"": ""one"",
-    ""values"": [ { ""one"": ""{\""app_ids\"":[]}"" } ] } ] }";
-
         [Fact]
         public void HttpPlugins_RequestLogAndMockAnsweringFromItsConfig()
         {
             World.Fresh();
-            // the mock plugin reads <dataPath>/DorvaraLib/XCMockConfig.mockjson once per process
-            string dataPath = Path.Combine(Host.PersistentDataPath, "data");
-            Directory.CreateDirectory(Path.Combine(dataPath, "DorvaraLib"));
-            File.WriteAllText(Path.Combine(dataPath, "DorvaraLib", "XCMockConfig.mockjson"), MockConfig);
-            Host.DataPath = dataPath;
+            // the mock plugin reads the shipped <dataPath>/DorvaraLib/XCMockConfig.mockjson once per process
             SetStatic(typeof(HttpMockPlugin).GetNestedType("Mocker", BindingFlags.NonPublic), "instance", null);
             var query = new Dictionary<string, string> { { "os_name", "android" } };
 
@@ -394,7 +384,7 @@ namespace Game.Tests
             var service = new HttpService();
             service.RegisterPlugin(new HttpMockPlugin());
             service.Request("http://ads-center.example/adblock/", query, r => mocked = r.Text);
-            Assert.Equal("{\"code\":0,\"channel\":{\"gdt\":0}}", mocked);
+            Assert.Equal("{\"code\":0,\"channel\":{\"gdt\":1}}", mocked);
             Assert.True(World.Logged("Mocking:http://ads-center.example/adblock/?os_name=android"));
             Assert.True(World.Logged("[Log] GET http://ads-center.example/adblock/?os_name=android"));
             Assert.True(World.Logged("[Log] params:{\"os_name\":\"android\"}"));

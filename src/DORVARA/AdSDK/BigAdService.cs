@@ -76,9 +76,7 @@ namespace DORVARA.AdSDK
             }, (msg, ex) =>
              {
                  Debug.LogWarning(" AD SDK Failed to initialize ");
-                 // Callers receive the failure message encrypted with the same key, not as plain
-                 // text.
-                 failAction.Invoke(DORVARAUtils.EncryptToBase64(msg, this._adsSDKInfo.EncryptKey));
+                 failAction.Invoke(msg);
              });
             #endregion
         }
