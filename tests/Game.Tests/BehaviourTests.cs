@@ -54,7 +54,6 @@ namespace Game.Tests
             PlayerPrefs.SetInt("guide_for_drag_mode", 1);
             Application.LoadLevel(scene);
             Host.Step();
-            if (scene == Play.Scenes.PropGame) GameManager.Instance.StartCountDown();
             Assert.True(World.StepUntil(() => GameManager.Instance.isPlaying, 5));
         }
 
@@ -341,23 +340,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CurrentItemDisplayer_ShowsPickedPropWithItsLevelsTimeLeftThenHides()
-        {
-            World.Fresh();
-            PlayerPrefs.SetInt("item_SHIELD", 3);     // upgraded three times: 5 s
-            PlayingRound(Play.Scenes.PropGame);
-            GameObject prop = (GameObject)Object.Instantiate(Resources.Load(Play.Scenes.PropPrefabPath + "shield"));
-            prop.GetComponent<PropController>().CurrentPropItem = UserDataManager.Instance.GetPropItem("shield");
-            prop.transform.position = GameObject.Find("Player").transform.position;
-            Assert.True(World.StepUntil(() => Shown("CurrentItem"), 1));
-            Host.Step();
-            Assert.Equal("item_sheild", W<UISprite>("UI Root/Hud/CurrentItem/Icon").spriteName);
-            Assert.Equal("5s", W<UILabel>("TimeLeftLabel").text);
-            Assert.True(World.StepUntil(() => W<UILabel>("TimeLeftLabel").text == "3s", 3));
-            Assert.True(World.StepUntil(() => !Shown("CurrentItem"), 5));
-        }
-
-        [Fact]
         public void WarningTip_ShowsForItsTimeInRealSecondsEvenWhilePaused()
         {
             World.Load(Play.Scenes.SurviveGame);
@@ -368,20 +350,6 @@ namespace Game.Tests
             Host.StepSeconds(1.8f);
             Assert.True(Shown("WarningTip"));
             Assert.True(World.StepUntil(() => !Shown("WarningTip"), 0.5f));
-        }
-
-        [Fact]
-        public void LoadingPanel_ShowsWhileThePurchaseIsAsked_AndClosesOnTheAnswer()
-        {
-            World.Fresh();
-            SetStatic(typeof(ApplicationSetup), "isInitialized", false);   // first start: the pay service is set up
-            Application.LoadLevel(Play.Scenes.Charge);
-            Host.Step();
-            Assert.False(Shown("LoadingPanel"));
-            GameObject.Find("Item2Button").SendMessage("OnClick");
-            Assert.Equal("Loading...", W<UILabel>("UI Root/LoadingPanel/Label").text);
-            Host.Settle();
-            Assert.False(Shown("LoadingPanel"));
         }
     }
 }

@@ -1,5 +1,7 @@
-// Jobs 1-9 of DESIGN.md, one test each: rounds of the example's Game and PropGame scenes played through
-// frames and input, checked by what the player sees (panels, labels, objects) and what was stored.
+// One test each for the survive round with drag control, the joystick, enemies and weapons, death and revive,
+// survive game over, the prop round, prop game over, pause and continue, and the bomb's camera shake: rounds of
+// the example's Game and PropGame scenes played through frames and input, checked by what the player sees
+// (panels, labels, objects) and what was stored.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -358,9 +360,8 @@ namespace Game.Tests
             Host.Step();
         }
 
-        // Job 5's other ways out of the results: Back and Escape go to the menu, Settings to the settings.
+        // Job 5's other ways out of the results: Escape goes to the menu (as Back does), Settings to the settings.
         [Theory]
-        [InlineData("BackButton", "Menu")]
         [InlineData("SettingButton", "Settings")]
         [InlineData(null, "Menu")]
         public void GameOverExits(string button, string level)

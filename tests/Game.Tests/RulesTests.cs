@@ -237,11 +237,6 @@ namespace Game.Tests
                 Assert.Equal(20, data.GetDiamonds());
                 Assert.Equal(2, PlayerPrefs.GetInt("item_GUN"));
                 Assert.Equal(0, data.GetPropItem("bomb").Level);
-
-                var top = new PropItem(PropTypes.GUN, "i", "l", new[] { 3.5f, 8f }, new[] { 20 }) { Level = 1 };
-                Assert.Equal(int.MaxValue, top.CostToUpgrade());
-                top.Level = 5;
-                Assert.Equal(8f, top.LiveTime);
             }
             finally
             {

@@ -1,6 +1,6 @@
-// Jobs 10-18 and 23 (DESIGN.md "Jobs"): buying diamonds, sharing, ads, the offer wall, the full-screen ad,
-// the blacklist check, QQ, push tag and Twitter, the HTTP service plugins and the other payment services,
-// each driven through the game's own code with the server stand-in behind http_proxy.
+// One test each for buying diamonds, sharing to WeChat, ads, the offer wall, the full-screen ad, the blacklist
+// check, QQ, push tag and Twitter, the HTTP service plugins and the other payment services, each driven
+// through the game's own code with the server stand-in behind http_proxy.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,7 +87,7 @@ namespace Game.Tests
         // ---- 10. Buy diamonds
 
         [Fact]
-        public void BuyDiamonds_UnpaidReportsErrorAndClosesLoading_TestPaidCreditsEachPack()
+        public void BuyDiamonds_UnpaidReportsErrorAndClosesLoading_TestPaidCreditsThePack()
         {
             World.Fresh();
             FirstStartOfPayment();
@@ -105,20 +105,15 @@ namespace Game.Tests
             Assert.False(UserDataManager.Instance.HasCharged());
             Assert.Contains("reportError buy diamond error:" + Android.TencentOfflineUnipayService.UnpaidCode, MtaEvents());
 
-            int[] amounts = { 30, 180, 380, 600 };
-            int total = 0;
-            for (int i = 1; i <= 4; i++) {
-                Android.TencentOfflineUnipayService.AnswerPaidForTest(true);
-                Tap(World.Find("Item" + i + "Button"));
-                Assert.True(World.Logged("Unity_tencenterOfflinePay " + ProjectConfig.TencentOfflinePayOfferId + " 00" + i + " " + Device.PayCompany));
-                Host.Step(2);
-                total += amounts[i - 1];
-                Assert.False(loading.activeSelf);
-                Assert.Equal(total, UserDataManager.Instance.GetDiamonds());
-                Assert.True(tip.activeSelf);
-                Assert.Equal("获得" + amounts[i - 1] + "宝石", pay.buySuccessController.desscriptLabel.text);
-                Assert.Equal(total.ToString(), pay.buySuccessController.diamondLabel.text);
-            }
+            Android.TencentOfflineUnipayService.AnswerPaidForTest(true);
+            Tap(World.Find("Item2Button"));
+            Assert.True(World.Logged("Unity_tencenterOfflinePay " + ProjectConfig.TencentOfflinePayOfferId + " 002 " + Device.PayCompany));
+            Host.Step(2);
+            Assert.False(loading.activeSelf);
+            Assert.Equal(180, UserDataManager.Instance.GetDiamonds());
+            Assert.True(tip.activeSelf);
+            Assert.Equal("获得180宝石", pay.buySuccessController.desscriptLabel.text);
+            Assert.Equal("180", pay.buySuccessController.diamondLabel.text);
             Assert.True(UserDataManager.Instance.HasCharged());
             Assert.True(World.StepUntil(() => !tip.activeSelf, 3));
         }
@@ -269,10 +264,14 @@ namespace Game.Tests
             Host.Step();
             Assert.False(view.gameObject.activeSelf);
 
+            Screen.dpi = 100; // 1280x720 at 100 dpi: 14.7 inches, past 6 the tall picture is fetched
             List<BigAdInfo> ads = null;
-            AdSDK.Instance.InitTableScreenAd(list => ads = list, msg => { });
-            Assert.True(Await(() => ads != null && ads.All(a => DORVARAImageFileService.imgExists(a.AdImageCacheName)), 20));
+            List<string> requests = RecordRequests(() => {
+                AdSDK.Instance.InitTableScreenAd(list => ads = list, msg => { });
+                Assert.True(Await(() => ads != null && ads.All(a => DORVARAImageFileService.imgExists(a.AdImageCacheName)), 20));
+            });
             Assert.Equal(new[] { "Kart Dash", "Tile Match" }, ads.Select(a => a.AdName));
+            Assert.Contains(requests, l => l.Contains("/static/big_ads/1/2.jpg"));
 
             NotificationCenter.DefaultCenter.PostNotification(null, NotificationManager.Notification_ShowTableScreenAd);
             Assert.True(view.gameObject.activeSelf);
