@@ -50,6 +50,8 @@ namespace AdsCenter
 
         public int Port { get; private set; }
         public string DataFile { get; private set; }
+        // What the answers are made from (the in-process tests' server: a test may change it).
+        public JsonObject Data { get { return data; } }
 
         // Raised with "<request line> -> <status>" for each request answered (from connection tasks).
         public event Action<string> RequestLogged;

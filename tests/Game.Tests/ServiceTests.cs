@@ -190,6 +190,23 @@ namespace Game.Tests
             Assert.False(Android.GDTService.BannerShown);
         }
 
+        [Fact]
+        public void Ads_ServerChannelOffKeepsAdsStopped()
+        {
+            World.Fresh();
+            FirstStartOfAds();
+            World.Server.Data["channel"] = new System.Text.Json.Nodes.JsonObject { ["gdt"] = 0 };
+            try {
+                GameAdsManager.Init();
+                Assert.True(Await(() => World.Logged("\"channel\":{\"gdt\":0}")));
+                Host.Step();
+                AdsManager.ShowBannerAds();
+                Assert.False(World.Logged("[GDTService] Unity_showBanner"));
+            } finally {
+                World.Server.Data["channel"] = new System.Text.Json.Nodes.JsonObject { ["gdt"] = 1 };
+            }
+        }
+
         // ---- 13. Offer wall
 
         static List<DORVARAAdsItem> Rows()
