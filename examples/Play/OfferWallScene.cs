@@ -30,7 +30,7 @@ namespace Play
             BuildAdView();
         }
 
-        // One offer row; its button's onClick runs DORVARAAdsItem.ClickButton.
+        // One offer row; its button's onClick plays the touch sound and runs DORVARAAdsItem.ClickButton.
         static GameObject BuildAdsItem()
         {
             GameObject row = new GameObject("DORVARAAdsItem");
@@ -40,6 +40,7 @@ namespace Play
             item.spriteIcon = Child(row, "Icon").AddComponent<UITexture>();
             GameObject button = Child(row, "Button");
             item.button = button.AddComponent<UIButton>();
+            item.button.onClick.Add(new EventDelegate(Scenes.TouchSound(), "Play"));
             item.button.onClick.Add(new EventDelegate(item, "ClickButton"));
             Child(button, "Label").AddComponent<UILabel>();
             return row;

@@ -16,22 +16,23 @@
 //   joyrelease                    let the joystick go
 //   key <KeyCode>                 press a key, e.g. key Escape (the Android back button)
 //   focus lost|gained             the app loses or regains focus
-//   click <object> [<method>]     an NGUI button click: without a method, the tap NGUI delivers (OnClick,
-//                                 which runs the button's onClick); with one, SendMessage(method) to the
-//                                 object, as an onClick set to it does. <object> is a name or the end of
-//                                 a path (Row/Button); "#n" picks the n-th match as "show" numbers them
+//   click <button>                a tap on an NGUI button: the OnClick NGUI delivers, which runs the button's
+//                                 onClick. <button> is a name or the end of a path (Row/Button); "#n" picks
+//                                 the n-th match as "show" numbers them
 //   gui <x> <y>                   a tap for IMGUI (GUI.Button), GUI coordinates (origin top-left)
-//   native <object> <method> [arg]  a message from the device, as UnitySendMessage (e.g. AdsCloseMessage)
+//   ad <message> <type>           the ad SDK's answer, as the device sends it to AdsManager's receiver:
+//                                 AdsLoadSuccessMessage|AdsLoadFailMessage|AdsCloseMessage banner|interstitial
 //   settle                        step frames until the pending HTTP answers and device messages have arrived
 //   installed <package>           the phone has that app installed (the ad SDK's device query reports it)
 //   bigad                         as the app does: AdSDK.InitAdSDK, then AdSDK.InitTableScreenAd (fetches the
 //                                 full-screen ads and downloads their images; settle to let them arrive)
 //   notify <name>                 NotificationCenter.DefaultCenter.SendMessage(name), e.g. notify ShowTableScreenAd
-//   control joy|drag              the stored control mode, as the player picks it on the settings page
 //   seed <n>                      seed UnityEngine.Random, so a run repeats
-//   screen <w> <h> [dpi]          the device's screen size in pixels and density
+//   screen <w> <h> [dpi]          the device's screen size in pixels and density (default 1280 720 320); on a
+//                                 first start the control mode follows it: joystick up to 750 wide, else drag
 //   show                          print the scene: active panels, label texts and sprites, player,
-//                                 enemies, props and bullets with their screen positions, the diamonds
+//                                 enemies, props and bullets with their screen positions, the music that
+//                                 plays, the sounds played since the last show, the diamonds
 //   quit                          stop
 // Application.LoadLevel of a scene not built here ("Menu", "Settings") prints "Level requested: <name>".
 using System;
@@ -132,15 +133,16 @@ namespace Play
                     break;
                 case "click":
                     Need(a, 2);
-                    Click(a[1], a.Length > 2 ? a[2] : null);
+                    Click(a[1]);
                     break;
                 case "gui":
                     Need(a, 3);
                     Host.Click(F(a[1]), F(a[2]));
                     break;
-                case "native":
+                case "ad":
                     Need(a, 3);
-                    Host.UnitySendMessage(a[1], a[2], a.Length > 3 ? string.Join(" ", a, 3, a.Length - 3) : "");
+                    if (Array.IndexOf(AdMessages, a[1]) < 0) throw new ArgumentException("ad " + string.Join("|", AdMessages) + " <type>");
+                    Host.UnitySendMessage(Android.GDTService.ObjectName, a[1], a[2]);
                     break;
                 case "settle":
                     Host.Settle();
@@ -156,11 +158,6 @@ namespace Play
                 case "notify":
                     Need(a, 2);
                     NotificationCenter.DefaultCenter.SendMessage(a[1]);
-                    break;
-                case "control":
-                    Need(a, 2);
-                    UserDataManager.Instance.IsUseJoy = a[1] == "joy";
-                    UserDataManager.Instance.Save();
                     break;
                 case "seed":
                     Need(a, 2);
@@ -178,6 +175,9 @@ namespace Play
                     throw new ArgumentException("unknown command '" + a[0] + "'");
             }
         }
+
+        // The messages AdsManager's receiver takes from the device.
+        static readonly string[] AdMessages = { "AdsLoadSuccessMessage", "AdsLoadFailMessage", "AdsCloseMessage" };
 
         static void Need(string[] a, int n)
         {
@@ -203,7 +203,7 @@ namespace Play
                 Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  ({0} after {1:F2} s)", name, frames * Host.FrameTime));
         }
 
-        static void Click(string name, string method)
+        static void Click(string name)
         {
             GameObject go = FindActive(name);
             if (go == null)
@@ -211,15 +211,10 @@ namespace Play
                 Console.WriteLine("! no active object named " + name);
                 return;
             }
-            if (method != null)
-            {
-                go.SendMessage(method);
-                return;
-            }
             UIButton button = go.GetComponent<UIButton>();
             if (button == null)
             {
-                Console.WriteLine("! " + name + " is not a button; give the method to call");
+                Console.WriteLine("! " + name + " is not a button");
                 return;
             }
             if (!button.isEnabled) Console.WriteLine("! " + name + " is disabled");
@@ -275,6 +270,7 @@ namespace Play
             var texts = new List<string>();
             var things = new List<string>();
             var bullets = new SortedDictionary<string, int>();
+            var music = new List<string>();
             foreach (GameObject go in all)
             {
                 if (!go.activeInHierarchy) continue;
@@ -292,6 +288,9 @@ namespace Play
                     bullets[kind] = count + 1;
                     continue;
                 }
+                AudioSource source = go.GetComponent<AudioSource>();
+                if (source != null && source.isPlaying)
+                    music.Add(string.Format(CultureInfo.InvariantCulture, "{0} ({1}, volume {2})", source.clip.name, Path(go), source.volume));
                 string controller = null;
                 foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
                 {
@@ -327,6 +326,12 @@ namespace Play
                 var parts = new List<string>();
                 foreach (var kv in bullets) parts.Add(kv.Value + " " + kv.Key);
                 Console.WriteLine("  bullets: " + string.Join(", ", parts));
+            }
+            Console.WriteLine("  music: " + (music.Count == 0 ? "-" : string.Join(", ", music)));
+            lock (NGUITools.PlayedSounds)
+            {
+                Console.WriteLine("  sounds: " + (NGUITools.PlayedSounds.Count == 0 ? "-" : string.Join(", ", NGUITools.PlayedSounds)));
+                NGUITools.PlayedSounds.Clear();
             }
             Console.WriteLine("  diamonds: " + UserDataManager.Instance.GetDiamonds());
         }

@@ -259,6 +259,9 @@ namespace Play
             gm.diamondsLabel = diamonds;
             gm.loadingPanel = loading;
             gm.cameraShake = shake;
+
+            // prop mode: the round waits for the player's start button
+            if (!survive) Button(uiRoot, "StartButton", "Start", gm, "StartCountDown");
         }
 
         // The player: tag "Player", trigger collider, animator, blink animations; in prop mode also the
@@ -605,13 +608,29 @@ namespace Play
             return sprite;
         }
 
-        // An NGUI button: its onClick calls target.method, as set in the inspector.
+        // An NGUI button: its onClick plays the touch sound and calls target.method, as set in the inspector.
         static GameObject Button(GameObject parent, string name, string caption, MonoBehaviour target, string method)
         {
             GameObject go = Obj(name, parent);
-            go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+            UIButton button = go.AddComponent<UIButton>();
+            button.onClick.Add(new EventDelegate(TouchSound(), "Play"));
+            button.onClick.Add(new EventDelegate(target, method));
             if (caption != null) Label(go, "Label", caption);
             return go;
+        }
+
+        static GlobalAudioService touchSound;
+
+        // The touch sound the first scene holds: its Awake keeps it across loads (DontDestroyOnLoad), so it
+        // is built once and the buttons of every later scene reach the same one.
+        public static GlobalAudioService TouchSound()
+        {
+            if (touchSound == null)
+            {
+                touchSound = Obj("GlobalAudioService", null).AddComponent<GlobalAudioService>();
+                touchSound.uiTouchClip = Clip("ui_touch");
+            }
+            return touchSound;
         }
 
         // A scale tween that waits for PlayForward (scene tweens are saved disabled).

@@ -54,7 +54,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("guide_for_drag_mode", 1);
             Application.LoadLevel(scene);
             Host.Step();
-            if (scene == Play.Scenes.PropGame) GameManager.Instance.StartCountDown();
+            if (scene == Play.Scenes.PropGame) ServiceTests.Tap(World.Find("StartButton"));
             Assert.True(World.StepUntil(() => GameManager.Instance.isPlaying, 5));
         }
 
@@ -117,26 +117,19 @@ namespace Game.Tests
         public void Music_RoundPlaysAGameClipAtTheVolume_TouchSoundPlaysInAnyScene()
         {
             World.Fresh();
-            GlobalAudioService touch = null;
-            Host.Build(() => {
-                touch = Make<GlobalAudioService>("TouchSound");
-                touch.uiTouchClip = new AudioClip("ui_touch", 0.1f);
-            });
-            try {
-                NGUITools.soundVolume = 0.5f;
-                PlayingRound(Play.Scenes.SurviveGame);
-                AudioSource game = W<AudioSource>("BackgroundMusic");
-                Assert.True(game.isPlaying);
-                Assert.Contains(game.clip.name, new[] { "game_music_1", "game_music_2" });
-                Assert.Equal(0.5f, game.volume);
+            NGUITools.soundVolume = 0.5f;
+            PlayingRound(Play.Scenes.SurviveGame);
+            AudioSource game = W<AudioSource>("BackgroundMusic");
+            Assert.True(game.isPlaying);
+            Assert.Contains(game.clip.name, new[] { "game_music_1", "game_music_2" });
+            Assert.Equal(0.5f, game.volume);
 
-                // a button tap after the scene changed still reaches the kept touch sound
-                GameObject.Find("TouchSound").SendMessage("Play");
-                Assert.Equal("ui_touch", NGUITools.LastPlayedSound);
-            } finally {
-                Object.Destroy(touch.gameObject);
-                Host.Step();
-            }
+            // a button tap after the scene changed still reaches the kept touch sound
+            Application.LoadLevel(Play.Scenes.Charge);
+            Host.Step();
+            NGUITools.PlayedSounds.Clear();
+            ServiceTests.Tap(World.Find("Item1Button"));
+            Assert.Equal(new[] { "ui_touch" }, NGUITools.PlayedSounds);
         }
 
         [Fact]

@@ -40,16 +40,16 @@ namespace Game.Tests
         public static void Start(string scene, bool joy, int diamonds = 0, int seed = 1)
         {
             Load(scene, joy, diamonds, seed);
-            if (scene == "PropGame") Tap("GameManager", "StartCountDown");
+            if (scene == "PropGame") Tap("StartButton");
             Assert.True(World.StepUntil(() => GameManager.Instance.isPlaying, 5), "round did not start");
         }
 
-        // An NGUI tap (OnClick), or a message from a button's onClick.
-        public static void Tap(string name, string method = "OnClick")
+        // An NGUI tap (OnClick).
+        public static void Tap(string name)
         {
             GameObject go = World.Find(name);
             Assert.True(go != null, name + " is not shown");
-            go.SendMessage(method);
+            go.SendMessage("OnClick");
         }
 
         public static bool Shown(string name)
@@ -386,7 +386,7 @@ namespace Game.Tests
             Host.StepSeconds(1f);
             Assert.Equal(0f, Time.timeScale);
             Assert.False(RoundPlay.Shown("PrepareCountdownPanel")); // waits for the start button
-            RoundPlay.Tap("GameManager", "StartCountDown");
+            RoundPlay.Tap("StartButton");
             Assert.True(World.StepUntil(() => GameManager.Instance.isPlaying, 4));
             float start = GameManager.Instance.startTime;
 
