@@ -35,7 +35,8 @@ public class DORVARAAdsItem : MonoBehaviour
 		button.isEnabled = true;
 
 		// The cached icon URL for each appId decides what happens. No URL means download. A
-		// changed URL means delete and download again. Otherwise the local file is read.
+		// changed URL or a missing file means delete and download again. Otherwise the local file
+		// is read.
 		DORVARACache cache = DORVARACache.CreateCache;
 		string url = cache.GetKeyValue<string> (item.appId + "_icon_url");
 		if (url == null) 
@@ -51,7 +52,7 @@ public class DORVARAAdsItem : MonoBehaviour
 			});
 
 		} 
-		else if (url != item.appIconUrl) 
+		else if (url != item.appIconUrl || !DORVARAImageFileService.imgExists(item.appIcon)) 
 		{
 			DORVARAImageFileService.DeleteAdImage(item.appIcon);
 			DORVARAImageFileService.CreateURLImage(item.appIconUrl, item.appIcon, (response) => {
@@ -92,7 +93,7 @@ public class DORVARAAdsItem : MonoBehaviour
 
 	public void ClickButton()
 	{
-		if (missionItem.drawStatus == 0) 
+		if (missionItem.reward == null || missionItem.drawStatus == 0) 
 		{
 			button.GetComponentInChildren <UILabel> ().text = "下载中";
 			button.isEnabled = false;

@@ -56,9 +56,9 @@ public class DORVARACache
         }
         else
         {
-            // Content that is not a JSON object leaves jsonIdict null, and every later call then
-            // throws NullReferenceException.
-            this.jsonIdict = Json.Deserialize(this.jsonString) as Dictionary<string, object>;
+            // Content that is not a JSON object leaves the store empty, and the next save rewrites
+            // the file.
+            this.jsonIdict = Json.Deserialize(this.jsonString) as Dictionary<string, object> ?? this.jsonIdict;
             Debug.Log("AD SDK Initialize the success");
         }
     }

@@ -73,10 +73,12 @@ using UnityEngine;
         try
         {
             // The false argument overwrites the file instead of appending to it.
-            StreamWriter mWriter = new StreamWriter(filePath, false);
-            mWriter.Write(content);
-            mWriter.Flush();
-            mWriter.Close();
+            using (StreamWriter mWriter = new StreamWriter(filePath, false))
+            {
+                mWriter.Write(content);
+                mWriter.Flush();
+                mWriter.Close();
+            }
             Debug.Log(" AD SDK - Save the file successfully  ");
         }
         catch (Exception e)
@@ -103,19 +105,23 @@ using UnityEngine;
 
         try
         {
-            FileStream fs = File.Create(path);
-            // A null content array throws inside the try and is reported as a write failure with
-            // false.
+            // A null content array throws here, before the file is created, and is reported as a
+            // write failure with false.
             int count = content.Length;
-            fs.Write(content, 0, count);
-            fs.Close();
-            fs.Dispose();
+            using (FileStream fs = File.Create(path))
+            {
+                fs.Write(content, 0, count);
+                fs.Close();
+                fs.Dispose();
+            }
             Debug.Log(" AD SDK - create the file successfully ");
             return true;
         }
         catch (Exception e)
         {
             Debug.LogError(" AD SDK - Write to file failed, the path = " + path);
+            // The file did not exist before, so a partly written one is removed.
+            if (File.Exists(path)) File.Delete(path);
             return false;
         }
     }

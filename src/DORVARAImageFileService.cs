@@ -41,10 +41,17 @@ public class DORVARAImageFileService
                 //把圖片資料轉換成Byte[]
                 if (response.Data != null)
                 {
-                    DORVARAFile.createImgFile(SetFilePath(imageName), response.Data);
-                    Debug.Log(" AD SDK - image write success ");
-                    // successAction runs only when bytes arrived; the cache key is set from it.
-                    successAction(response);
+                    // successAction runs only when the file is there; the cache key is set from it.
+                    // A file already under that name is kept, and a failed write goes to failAction.
+                    if (DORVARAFile.createImgFile(SetFilePath(imageName), response.Data) || imgExists(imageName))
+                    {
+                        Debug.Log(" AD SDK - image write success ");
+                        successAction(response);
+                    }
+                    else
+                    {
+                        failAction(" AD SDK - Picture write failure ");
+                    }
                 }
                 else
                 {

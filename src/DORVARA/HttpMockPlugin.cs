@@ -25,8 +25,7 @@ namespace DORVARA
             if (HttpMockPlugin.Mocker.Instance.CanMockForUrl(request.Url))
             {
                 Debug.LogWarning("Mocking:" + request.FinalUrl);
-                // Replaces the service's loader, and since the service reuses its loader, later
-                // requests on that service stay mocked.
+                // Replaces the service's loader for this request.
                 service.HttpLoader = new HttpMockPlugin.MockerLoader(request);
             }
             
@@ -83,12 +82,12 @@ namespace DORVARA
             }
 
             /// <summary>
-            /// False when mocking is off or the url has no enabled entry. A missing or unparsable
-            /// file leaves MockConfig null, and this then throws.
+            /// False when mocking is off, the file is missing or unparsable, or the url has no
+            /// enabled entry.
             /// </summary>
             public bool CanMockForUrl(string url)
             {
-                bool enabled = MockConfig.IsEnabled;
+                bool enabled = MockConfig != null && MockConfig.IsEnabled;
                 if (!enabled)
                 {
                     return false;
@@ -124,10 +123,10 @@ namespace DORVARA
             {
                 try
                 {
-                    // The stream is never closed, so the file stays open until collected.
                     FileStream fs = new FileStream(file, FileMode.Open);
                     StreamReader sr = new StreamReader(fs);
                     string configText = sr.ReadToEnd();
+                    sr.Close();
                     Dictionary<string, object> jsonDict = Json.Deserialize(configText) as Dictionary<string, object>;
                     if (jsonDict != null)
                     {

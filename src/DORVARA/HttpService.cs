@@ -28,13 +28,6 @@ namespace DORVARA
         public event OnServiceDidError onServiceDidErrorHandler;
 
         private HttpLoader httpLoader;
-				
-		/// <summary>
-		/// Only the latest callbacks are kept, so a second Request on the same instance replaces
-		/// the first one's handlers.
-		/// </summary>
-		private Action<HttpResponse> action;
-        private Action<string, Exception> errorAction;
 
 
         public HttpService()
@@ -86,27 +79,21 @@ namespace DORVARA
         public void Request(HttpRequest request, 
             Action<HttpResponse> action, Action<string, Exception> errorAction = null)
 		{
-            this.action = action;
-            this.errorAction = errorAction;
-                        
-
-            // Runs before the loader is picked so a plugin such as the mock plugin can install its
-            // own loader.
+            // Each request gets its own loader, unless a plugin such as the mock plugin installs
+            // one for it before the loader is picked.
+            httpLoader = null;
             if (onServiceWillRequestHandler != null)
             {
                 onServiceWillRequestHandler(this, request);
             }
-			// The loader is created once and reused, and a reused loader keeps the request it was
-			// built with, not the new one.
 			if (httpLoader == null) 
 			{
 				httpLoader = new UniWebHttpLoader (request);
 			}            
 			
-			// Handlers are added on every call, so reusing one service fires each completion more
-			// than once.
-			httpLoader.LoadCompleted += new EventHandler<HttpLoader.LoadCompletedEventArgs> (OnLoadConmpleted);
-			httpLoader.LoadError += new EventHandler<HttpLoader.LoadErrorEventArgs> (OnLoadError);
+			// The handlers hold this request's callbacks, so each answer reaches its own caller.
+			httpLoader.LoadCompleted += (sender, args) => OnLoadConmpleted (args, action);
+			httpLoader.LoadError += (sender, args) => OnLoadError (args, errorAction);
             httpLoader.Start();
 
 
@@ -120,7 +107,7 @@ namespace DORVARA
         
         
         
-        private void OnLoadError(object sender, HttpLoader.LoadErrorEventArgs args)
+        private void OnLoadError(HttpLoader.LoadErrorEventArgs args, Action<string, Exception> errorAction)
 		{
             if (onServiceDidErrorHandler != null)
             {
@@ -131,7 +118,7 @@ namespace DORVARA
             }
 		}		
 				
-		private void OnLoadConmpleted (object sender, HttpLoader.LoadCompletedEventArgs args)
+		private void OnLoadConmpleted (HttpLoader.LoadCompletedEventArgs args, Action<HttpResponse> action)
 		{
             if (onServiceDidResponseHandler != null)
             {

@@ -13,7 +13,7 @@ public static class XinGeService {
 				return;
 			}
 			
-			AndroidJavaClass weixinService = new AndroidJavaClass("com.renlaro.service.XinGeService");
+			using (AndroidJavaClass weixinService = new AndroidJavaClass("com.renlaro.service.XinGeService"))
 			try{
 				weixinService.CallStatic("setTag",new object[]{tag});
 			}catch(System.Exception e){
@@ -27,7 +27,7 @@ public static class XinGeService {
 			if(Application.platform == RuntimePlatform.OSXEditor){
 				return;
 			}
-			AndroidJavaClass xinGeService = new AndroidJavaClass("com.renlaro.service.XinGeService");
+			using (AndroidJavaClass xinGeService = new AndroidJavaClass("com.renlaro.service.XinGeService"))
 			try{
 				xinGeService.CallStatic("delTag",new object[]{tag});
 			}catch(System.Exception e){
@@ -40,7 +40,7 @@ public static class XinGeService {
 			if(Application.platform == RuntimePlatform.OSXEditor){
 				return;
 			}
-			AndroidJavaClass xinGeService = new AndroidJavaClass("com.renlaro.service.XinGeService");
+			using (AndroidJavaClass xinGeService = new AndroidJavaClass("com.renlaro.service.XinGeService"))
 			try{
 				xinGeService.CallStatic("logoutDevice");
 			}catch(System.Exception e){

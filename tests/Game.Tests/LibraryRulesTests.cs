@@ -103,6 +103,7 @@ namespace Game.Tests
         {
             World.Fresh();
             ServiceTests.FreshAdCache();
+            Assert.Empty(new AdPromotionService("", "").FetchAdMissionsFromLocal());
             DORVARACache cache = DORVARACache.CreateCache;
             cache.SetKeyValue("icon_url", "http://ads-center.example/static/a/0.png");
             cache.SetKeyValue("count", 5);
@@ -118,6 +119,13 @@ namespace Game.Tests
             string value;
             Assert.False(reopened.TryGetKeyValue("missing", out value));
             Assert.True(File.Exists(Path.Combine(Host.PersistentDataPath, "AD_SDK_JSON")));
+
+            // a file cut off mid-write reads as empty, and the next save writes it whole again
+            File.WriteAllText(Path.Combine(Host.PersistentDataPath, "AD_SDK_JSON"), "{\"icon_url\":\"http://ads-cen");
+            var cut = new DORVARACache();
+            cut.SetKeyValue("count", 7);
+            cut.Synchronize();
+            Assert.Equal(7L, new DORVARACache().GetKeyValue<long>("count"));
         }
 
         [Fact]

@@ -414,6 +414,25 @@ namespace Game.Tests
             Assert.Contains("com.example.starhop", live);
             Assert.True(World.Logged("[Log] HttpLoader:DORVARA.UniWebHttpLoader"));
             Assert.True(World.Logged("[Log] " + live));
+
+            // one service, a mocked request then two at once: each caller gets its own answer, once
+            var answers = new List<string>();
+            service.Request("http://ads-center.example/adblock/", query, r => answers.Add("mock " + r.Text));
+            service.Request("http://ads-center.example/app/list/", query, r => answers.Add("list " + r.Text));
+            service.Request("http://ads-center.example/ad/is_in_blacklist/", query, r => answers.Add("black " + r.Text));
+            Assert.True(Await(() => answers.Count >= 3, 10));
+            Assert.False(Await(() => answers.Count > 3, 0.5));
+            Assert.Equal(new[] { "black", "list", "mock" }, answers.Select(a => a.Split(' ')[0]).OrderBy(a => a));
+            Assert.Contains("com.example.starhop", answers.Single(a => a.StartsWith("list")));
+
+            // without a mock config the plugin mocks nothing and the request is sent
+            Host.DataPath = Host.PersistentDataPath;
+            SetStatic(typeof(HttpMockPlugin).GetNestedType("Mocker", BindingFlags.NonPublic), "instance", null);
+            live = null;
+            service.Request("http://ads-center.example/adblock/", query, r => live = r.Text);
+            Assert.Null(live);
+            Assert.True(Await(() => live != null, 10));
+            SetStatic(typeof(HttpMockPlugin).GetNestedType("Mocker", BindingFlags.NonPublic), "instance", null);
         }
 
         // ---- 23. Config facade and the other payment services
@@ -443,6 +462,15 @@ namespace Game.Tests
                 Assert.True(World.StepUntil(() => bought != null, 1));
                 Assert.Equal(1500, bought.Amount);
                 Assert.Equal(before + 1500, Soomla.StoreInventory.GetItemBalance("currency_diamond"));
+
+                // the store's own handlers outlive a purchase: a later unpaid one reaches them and its caller once
+                Soomla.StoreController.AnswerPaidForTest(false);
+                var failures = new List<string>();
+                PaymentManager.Instance.BuyItem(PaymentConfig.ItemId3, it => { }, failures.Add);
+                Assert.True(World.StepUntil(() => failures.Count > 0, 1));
+                Host.Step();
+                Assert.Equal(new[] { "MarketPurchaseCancelled" }, failures);
+                Assert.True(World.Logged("onMarketPurchaseCancelled"));
             } finally {
                 Soomla.StoreController.AnswerPaidForTest(false);
                 FirstStartOfPayment();

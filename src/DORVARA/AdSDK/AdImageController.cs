@@ -12,7 +12,10 @@ namespace DORVARA.AdSDK
 			set { _isFullScreenAd = value; }
 		}
 
-		public float SpriteTextureScale { get; set; }
+		public float SpriteTextureScale {
+			get { return _spriteTextureScale; }
+			set { _spriteTextureScale = value; }
+		}
 
 		/// 在本物体和Camera处在同一个场景的时候，第一次执行该函数
 		void Start () {

@@ -28,8 +28,7 @@ namespace DORVARA.AdSDK
 		public List<AdMission> FetchAdMissionsFromLocal()
 		{
 			DORVARACache cache = DORVARACache.CreateCache;
-			// Before anything has been stored, this value may be absent; the result is whatever
-			// JsonStringToMissionList does with it.
+			// Before anything has been stored, this value is absent and the list is empty.
 			string localAdJsonString = cache.GetKeyValue<string> (STORE_KEY);
 			List<AdMission> missions = JsonStringToMissionList (localAdJsonString);
 			return missions;
@@ -220,8 +219,8 @@ namespace DORVARA.AdSDK
 		/// <param name="jsonString">Json string.</param>
 		private List<AdMission> JsonStringToMissionList ( string jsonString )
 		{
-			// Anything that is not a JSON array gives null here, and reading Count then throws.
-			List<object> responseJson = Json.Deserialize(jsonString) as List<object>;
+			// Anything that is not a JSON array, or no string at all, gives an empty list.
+			List<object> responseJson = Json.Deserialize(jsonString) as List<object> ?? new List<object> ();
 			List<AdMission> missionList = new List<AdMission> ();
 			for (int i = 0; i < responseJson.Count; i++) {
 				// Convert single mission data to mission object

@@ -84,7 +84,7 @@ namespace DORVARA.AdSDK
 		public bool HasInstalledApp(string appId)
 		{
 			int haveApp = 0;
-			AndroidJavaClass utility = new AndroidJavaClass("com.renlaro.adsdk.AdService");
+			using (AndroidJavaClass utility = new AndroidJavaClass("com.renlaro.adsdk.AdService"))
 			try{
 				// A failed native call leaves haveApp at 0, so the app counts as not installed.
 				haveApp = utility.CallStatic<int>("hasInstalledPackage", appId);
@@ -169,10 +169,10 @@ namespace DORVARA.AdSDK
 				List<object> resultIdList = new List<object> ();
 
 				Dictionary<string, object> responseJson = Json.Deserialize(response.Text) as Dictionary<string, object>;
-				if(responseJson != null)
+				if(responseJson != null && responseJson.ContainsKey("app_ids"))
 				{
-					// Throws if "app_ids" is missing or not a JSON array. An unparsable body
-					// yields an empty list passed to successAction.
+					// Throws if "app_ids" is not a JSON array. An unparsable body, or one without
+					// "app_ids", yields an empty list passed to successAction.
 					resultIdList = (List<object>)responseJson["app_ids"];
 				}
 				else
@@ -272,9 +272,9 @@ namespace DORVARA.AdSDK
 					failAction(msg);
 				});
 			}
-			else if ( cachedIconURL != missionData.appIconUrl )
+			else if ( cachedIconURL != missionData.appIconUrl || !DORVARAImageFileService.imgExists( missionData.appIcon ) )
 			{
-				// There is no icon cached, because URL changed
+				// There is no icon cached, because URL changed or the file is gone
 				DORVARAImageFileService.DeleteAdImage( missionData.appIcon );
 				DORVARAImageFileService.CreateURLImage(missionData.appIconUrl, missionData.appIcon, (response) => {
 					// Cache URL
@@ -290,7 +290,7 @@ namespace DORVARA.AdSDK
 			}
 			else
 			{
-				// Assumes the file named by appIcon still exists, because its URL key is present.
+				// The URL key is present and the file named by appIcon exists.
 				Texture2D tempTexture = DORVARAImageFileService.ReadImage(missionData.appIcon);
 				successAction(tempTexture);
 			}

@@ -11,49 +11,49 @@ namespace DORVARA.Payment.Services
 
         public void BuyItem(Item item, Action<Item> succ, Action<string> fail) {
             
+            // The callbacks are added beside the event handler's, and only they are removed once
+            // the purchase ends.
+            Action<PurchasableVirtualItem> purchased = null, cancelled = null;
+            Action notSupported = null;
+            Action<string> unexpectedError = null;
+            Action removeCallbacks = () => {
+                StoreEvents.OnItemPurchased -= purchased;
+                StoreEvents.OnBillingNotSupported -= notSupported;
+                StoreEvents.OnUnexpectedErrorInStore -= unexpectedError;
+                StoreEvents.OnMarketPurchaseCancelled -= cancelled;
+            };
             //setup callback
-            StoreEvents.OnItemPurchased = (PurchasableVirtualItem pvi) => {
+            StoreEvents.OnItemPurchased += purchased = (PurchasableVirtualItem pvi) => {
                 if (succ != null) {
                     succ(item);
                 }
-                StoreEvents.OnItemPurchased = null;
-                StoreEvents.OnBillingNotSupported = null;
-                StoreEvents.OnUnexpectedErrorInStore = null;
-                StoreEvents.OnMarketPurchaseCancelled = null;
+                removeCallbacks();
             };
-            StoreEvents.OnBillingNotSupported = () => {
+            StoreEvents.OnBillingNotSupported += notSupported = () => {
                 if (fail != null) {
                     fail("BillingNotSupported");
                 }
-                StoreEvents.OnItemPurchased = null;
-                StoreEvents.OnBillingNotSupported = null;
-                StoreEvents.OnUnexpectedErrorInStore = null;
-                StoreEvents.OnMarketPurchaseCancelled = null;
+                removeCallbacks();
             };
 
-            StoreEvents.OnMarketPurchaseCancelled = (PurchasableVirtualItem pvi) => {
+            StoreEvents.OnMarketPurchaseCancelled += cancelled = (PurchasableVirtualItem pvi) => {
                 if (fail != null) {
                     fail("MarketPurchaseCancelled");
                 }
-                StoreEvents.OnItemPurchased = null;
-                StoreEvents.OnBillingNotSupported = null;
-                StoreEvents.OnUnexpectedErrorInStore = null;
-                StoreEvents.OnMarketPurchaseCancelled = null;
+                removeCallbacks();
             };
 
-            StoreEvents.OnUnexpectedErrorInStore = (System.String msg) => {
+            StoreEvents.OnUnexpectedErrorInStore += unexpectedError = (System.String msg) => {
                 if (fail != null) {
                     fail(msg);
                 }
-                StoreEvents.OnItemPurchased = null;
-                StoreEvents.OnBillingNotSupported = null;
-                StoreEvents.OnUnexpectedErrorInStore = null;
-                StoreEvents.OnMarketPurchaseCancelled = null;
+                removeCallbacks();
             };
 
             try {
                 StoreInventory.BuyItem(item.ItemId);
             } catch (Exception ex) {
+                removeCallbacks();
                 if (fail != null) {
                     fail(ex.Message);
                 }
