@@ -18,11 +18,13 @@ public class BombBullet : DamageOverTimeBullet
 
     void Start()
     {
-        // Enemy bombs aim at the target, so without one the bomb never initialises and Update
-        // would fail on the null transform.
+        // Enemy bombs aim at the target, so without one the bomb never initialises and is
+        // removed before Update could fail on the null transform.
         if (isFromEnemy && !Target)
         {
             Debug.LogError("no target, no warning");
+            enabled = false;
+            Destroy(gameObject);
             return;
         }
 
@@ -57,9 +59,9 @@ public class BombBullet : DamageOverTimeBullet
             float d = Time.time - beginThrowTime;
             if (d > throwDuration)
             {
-                // Explodes where the bomb is, which equals bombPosition only once the lerp reached
-                // 1.
-                ShowExplosionAtPosition(tr.position);
+                // Explodes at bombPosition, the landing point, even when the last lerp step stopped
+                // short of it.
+                ShowExplosionAtPosition(bombPosition);
                 exploded = true;
                 bombExplodeTime = Time.time;
 

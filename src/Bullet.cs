@@ -102,6 +102,7 @@ public class Bullet : MonoBehaviour
             else
             {
                 area.radius = radius;
+                area.lifeTime = duration;
             }
         }
         else

@@ -27,7 +27,7 @@ public class CircleBullet : Bullet {
         float currentRadius = baseRadius + aliveTime * growSpeed;
         // The 180 offset starts the orbit behind the centre, then turns rotateSpeed degrees per
         // second.
-        float currentAngle = tr.rotation.eulerAngles.z + baseAngle;
+        float currentAngle = baseAngle;
         currentAngle = currentAngle + aliveTime * rotateSpeed;
         Quaternion rotateMatrix = new Quaternion();
         rotateMatrix.eulerAngles = new Vector3(0, 0, currentAngle);

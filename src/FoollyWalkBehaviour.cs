@@ -210,7 +210,7 @@ public class FoollyWalkBehaviour : WalkBehaviour {
     public void MoveStop()
     {
         // Backdates the phase start so the next IsMove check ends the move.
-        preMoveTime = Time.time - moveInterval;
+        preMoveTime = Time.time - currentMoveInterval;
     }
 
 	public override void OnTriggerEnemy()

@@ -23,6 +23,8 @@ public class GrenadeBullet : DamageOverTimeBullet
         if (!Target)
         {
             Debug.LogError("no target, no warning");
+            enabled = false;
+            Destroy(gameObject);
             return;
         }
 
@@ -49,7 +51,7 @@ public class GrenadeBullet : DamageOverTimeBullet
                 {
                     if (d > throwDuration + explodeDelay)
                     {
-                        ShowExplosionAtPosition(tr.position);
+                        ShowExplosionAtPosition(bombPosition);
                         exploded = true;
                         bombExplodeTime = Time.time;
 

@@ -62,6 +62,7 @@ public class GuidePanelController : MonoBehaviour
 
 	private void DelayShowContinue()
 	{
+		continueTip.SetActive(false);
 		StartCoroutine(RadicalRoutine.Run(ShowContinue()));
 	}
 

@@ -374,6 +374,7 @@ public class Player : BaseMovingBehaviour {
 		isNoHurtMode = false;
 		tf.position = Vector3.zero;
 		isDead = false;
+		collider2D.enabled = true;
 	}
 
 	public bool CanBeHurt() {

@@ -21,6 +21,7 @@ public class SeekerBullet : Bullet
             if (Target == null)
             {
                 Debug.LogError("target is null");
+                AliveTime += Time.deltaTime;
                 return;
             }
 

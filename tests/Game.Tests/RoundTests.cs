@@ -215,6 +215,16 @@ namespace Game.Tests
         [Fact]
         public void EnemiesWalkAndFireEveryBulletKind()
         {
+            // a bomb's warning lasts its 2 s throw; a seeker whose target is gone still ends after its 4 s
+            World.Fresh();
+            var bomb = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Bullets/BombBullet"));
+            bomb.GetComponent<Bullet>().Target = new GameObject("Target");
+            var seeker = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Bullets/SeekerBullet"));
+            Host.StepSeconds(1.5f);
+            Assert.True(RoundPlay.Shown("WarningArea(Clone)"), "the warning is gone before the bomb lands");
+            Host.StepSeconds(3f);
+            Assert.True(seeker == null, "the seeker without a target is still there");
+
             RoundPlay.Start("Game", joy: false);
             GameManager.Instance.generateInterval = 1; // waves every second instead of every ten
             Player player = RoundPlay.Player.GetComponent<Player>();
@@ -296,6 +306,8 @@ namespace Game.Tests
             RoundPlay.Tap("CancelButton");
             Assert.False(RoundPlay.Shown("ChargeConfirmPanel"));
             Assert.True(RoundPlay.Shown("GameOverPanel"));
+            player.Reset(); // a restart through Reset makes the player hittable again
+            Assert.True(go.GetComponent<Collider2D>().enabled, "the collider stays off after Reset");
         }
 
         // Job 5: results of a survive round, stored records, rank, unlock past 30 s in all, banner, Retry; charged: no banner.
