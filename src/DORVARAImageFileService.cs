@@ -14,10 +14,10 @@ public class DORVARAImageFileService
     }
 
     /// <summary>
-    /// Sets the name of the file.
+    /// Gets the path of the file.
     /// </summary>
     /// <param name="fileName">File name.</param>
-    private static string SetFilePath(string fileName)
+    private static string GetFilePath(string fileName)
     {
         // Images share one folder with the cache JSON file, AdSdkUtil.CacheFilePath.
         return Path.Combine(DORVARA.AdSDK.AdSdkUtil.CacheFilePath, fileName);
@@ -43,7 +43,7 @@ public class DORVARAImageFileService
                 {
                     // successAction runs only when the file is there; the cache key is set from it.
                     // A file already under that name is kept, and a failed write goes to failAction.
-                    if (DORVARAFile.createImgFile(SetFilePath(imageName), response.Data) || imgExists(imageName))
+                    if (DORVARAFile.createImgFile(GetFilePath(imageName), response.Data) || imgExists(imageName))
                     {
                         Debug.Log(" AD SDK - image write success ");
                         successAction(response);
@@ -83,7 +83,7 @@ public class DORVARAImageFileService
     /// <param name="imageName">Image name.</param>
     public static void DeleteAdImage(string imageName)
     {
-        DORVARAFile.deleteImgFile(SetFilePath(imageName));
+        DORVARAFile.deleteImgFile(GetFilePath(imageName));
     }
 
     /// <summary>
@@ -97,7 +97,7 @@ public class DORVARAImageFileService
         // The 500x500 size is only a starting size; Texture2D.LoadImage resizes the texture to the
         // decoded image.
         Texture2D texture = new Texture2D(500, 500);
-        var path = DORVARAImageFileService.SetFilePath(name);
+        var path = DORVARAImageFileService.GetFilePath(name);
         // ReadAllBytes throws when the file is missing; imgExists tells whether it is there.
         var data = System.IO.File.ReadAllBytes(path);
         texture.LoadImage(data);
@@ -110,7 +110,7 @@ public class DORVARAImageFileService
     /// <returns><c>true</c> if is img exists the specified fileName; otherwise, <c>false</c>.</returns>
     /// <param name="fileName">File name.</param>
     public static bool imgExists(string fileName) {
-        var path = SetFilePath(fileName);
+        var path = GetFilePath(fileName);
         return DORVARAFile.FileExists(path);
     }
 }

@@ -43,19 +43,19 @@ namespace DORVARA
 
         /// <summary>
         /// Keys and values are escaped with Uri.EscapeDataString. Example: {a:"1 2", b:"x"} gives
-        /// "a=%201%202"-style output "a=1%202&amp;b=x". A null value throws.
+        /// "a=1%202&amp;b=x". A null value throws.
         /// </summary>
         private string escapeUrlParams(IDictionary paramters)
         {
             StringBuilder sb = new StringBuilder();
             int count = paramters.Count;
             int index = 0;
-            foreach (DictionaryEntry key in paramters)
+            foreach (DictionaryEntry entry in paramters)
             {
                 index++;
-                sb.Append(Uri.EscapeDataString(key.Key.ToString()));
+                sb.Append(Uri.EscapeDataString(entry.Key.ToString()));
                 sb.Append("=");
-                sb.Append(Uri.EscapeDataString(key.Value.ToString()));
+                sb.Append(Uri.EscapeDataString(entry.Value.ToString()));
                 
                 // index counts entries done, so '&' goes between pairs and never after the last.
                 if (index < count)

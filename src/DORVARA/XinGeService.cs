@@ -13,9 +13,9 @@ public static class XinGeService {
 				return;
 			}
 			
-			using (AndroidJavaClass weixinService = new AndroidJavaClass("com.renlaro.service.XinGeService"))
+			using (AndroidJavaClass xinGeService = new AndroidJavaClass("com.renlaro.service.XinGeService"))
 			try{
-				weixinService.CallStatic("setTag",new object[]{tag});
+				xinGeService.CallStatic("setTag",new object[]{tag});
 			}catch(System.Exception e){
 				// A failed call is logged as a warning and not rethrown.
 				Debug.LogWarning("com.renlaro.service.XinGeService:"+e.ToString());
