@@ -57,9 +57,9 @@ using UnityEngine;
         // File.Create would truncate an existing file, so it runs only when the file is absent.
         if (!fi.Exists)
         {
-            FileStream Create = System.IO.File.Create(filePath);
-            Create.Flush();
-            Create.Close();
+            FileStream fs = System.IO.File.Create(filePath);
+            fs.Flush();
+            fs.Close();
         }
     }
 
@@ -76,8 +76,6 @@ using UnityEngine;
             using (StreamWriter mWriter = new StreamWriter(filePath, false))
             {
                 mWriter.Write(content);
-                mWriter.Flush();
-                mWriter.Close();
             }
             Debug.Log(" AD SDK - Save the file successfully  ");
         }
@@ -111,8 +109,6 @@ using UnityEngine;
             using (FileStream fs = File.Create(path))
             {
                 fs.Write(content, 0, count);
-                fs.Close();
-                fs.Dispose();
             }
             Debug.Log(" AD SDK - create the file successfully ");
             return true;

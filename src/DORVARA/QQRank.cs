@@ -70,7 +70,7 @@ namespace DORVARA
 
 		static System.Action<string> LoginCallBack {
             get {
-                return (System.Action<string>)((userInfoJsonString) => {
+                return (userInfoJsonString) => {
                     Debug.Log("====qq login info received");
                     IDictionary userInfoDic = (IDictionary)MiniJSON.Json.Deserialize(userInfoJsonString);
                     string myOpenId = (string)userInfoDic["openid"];
@@ -110,7 +110,7 @@ namespace DORVARA
 							parseRankData(mockResponseText, myOpenId);
 						}
                     });
-                });
+                };
             }
 		}
 		

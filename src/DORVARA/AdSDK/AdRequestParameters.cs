@@ -35,9 +35,7 @@ namespace DORVARA.AdSDK
 				{ "installed_app_ids", installedAppIds },
 				{ "network_address", networkAddress }
 			};
-			var encoded = Json.Serialize(dict);
-			// Serialize already returns a string, so ToString leaves it as it is.
-			return encoded.ToString();
+			return Json.Serialize(dict);
 		}
 
 		/// <summary>

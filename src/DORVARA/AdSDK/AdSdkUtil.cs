@@ -15,11 +15,9 @@ namespace DORVARA.AdSDK
 		{
 			get
 			{
-				string filePath = string.Empty;
 				// Only the platform's persistent data path is used; the static cacheFilePath field
 				// is never read.
-				filePath = Application.persistentDataPath;
-				return filePath;
+				return Application.persistentDataPath;
 			}
 		}
 
@@ -39,10 +37,8 @@ namespace DORVARA.AdSDK
 		/// <returns>The OS name.</returns>
 		public string GetOSName()
 		{
-			string osName = string.Empty;
-			
 			// The OS name is fixed to "android" whatever platform is running.
-			osName = "android";
+			string osName = "android";
 			Debug.Log("OS is: " + osName);
 			return osName;
 		}

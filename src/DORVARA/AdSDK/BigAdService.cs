@@ -41,7 +41,7 @@ namespace DORVARA.AdSDK
         {
             #region 打api
             ////數據加密
-            var dataString = MiniJSON.Json.Serialize(this._adsSDKInfo.Parameters).ToString();
+            var dataString = MiniJSON.Json.Serialize(this._adsSDKInfo.Parameters);
             Debug.Log("dataString = " + dataString);
             // An empty key sends the JSON unencrypted; a null key is not equal to string.Empty and
             // still goes to EncryptToBase64.

@@ -23,8 +23,7 @@ namespace DORVARA.Payment
 			Item[] items = config.GetItems();
 			if (items != null)
 			{
-				Item[] array = items;
-				foreach (Item item in array)
+				foreach (Item item in items)
 				{
 					this.itemCache.Add(item.ItemId, item);
 				}
@@ -32,10 +31,9 @@ namespace DORVARA.Payment
 			Item[] nonconsumableItems = config.GetNonconsumableItems();
 			if (nonconsumableItems != null)
 			{
-				Item[] array2 = nonconsumableItems;
-				foreach (Item item2 in array2)
+				foreach (Item item in nonconsumableItems)
 				{
-					this.itemCache.Add(item2.ItemId, item2);
+					this.itemCache.Add(item.ItemId, item);
 				}
 			}
 		}
