@@ -25,9 +25,9 @@ public class SeekerBullet : Bullet
                 return;
             }
 
-            Vector3 direction = Target.transform.position;
+            Vector3 targetPosition = Target.transform.position;
             // Compares a position with a point, so the turn only stops when exactly on the target.
-            if (direction != tr.position)
+            if (targetPosition != tr.position)
             {
                 Vector3 dts = Target.transform.position - tr.position;
                 Quaternion normal = Quaternion.FromToRotation(Vector3.up, dts);

@@ -31,9 +31,9 @@ public class ThreeDirectFireMode : FireMode {
 		
 		Vector3 mainBullet2Angle =
 			mainBullet2Transform.rotation.eulerAngles;
-		var target = mainBullet2Angle.z + angle;
+		var plusAngleZ = mainBullet2Angle.z + angle;
 		mainBullet2Transform.rotation
-			= Quaternion.Euler(0, 0, target);
+			= Quaternion.Euler(0, 0, plusAngleZ);
 			
 
 		var bullet2 = CreateOneBullet();
@@ -45,8 +45,8 @@ public class ThreeDirectFireMode : FireMode {
 		bullet2.InitDirection = bullet2Transform.up;
 		
 		Vector3 bullet2Angle = bullet2Transform.rotation.eulerAngles;
-		var target3 = bullet2Angle.z - angle;
+		var minusAngleZ = bullet2Angle.z - angle;
 		bullet2Transform.rotation 
-			= Quaternion.Euler(0, 0, target3);
+			= Quaternion.Euler(0, 0, minusAngleZ);
 	}
 }

@@ -233,14 +233,14 @@ public class UserDataManager
     public long TotalLoginDays{
         get{
             var prefs = ObscuredUserDefaults.Instance;
-            var lastRegistTime = prefs.GetLong(UserDataManager.LOGIN_DAYS_KEY);
+            var loginDays = prefs.GetLong(UserDataManager.LOGIN_DAYS_KEY);
             // A count of 0 means no login has been recorded yet, so the streak starts at 1.
-            if(lastRegistTime == 0){
+            if(loginDays == 0){
                 prefs.SetLong(UserDataManager.LOGIN_DAYS_KEY, 1);
                 prefs.SetLong(UserDataManager.LOGIN_DAYS_DATE_KEY, DORVARAUtils.ConvertToTimestamp(DateTime.Now));
                 return 1;
             }else{
-                var preRegistTime = (DateTime)DORVARAUtils.ConvertTimestamp(prefs.GetLong(UserDataManager.LOGIN_DAYS_DATE_KEY));
+                var preRegistTime = DORVARAUtils.ConvertTimestamp(prefs.GetLong(UserDataManager.LOGIN_DAYS_DATE_KEY));
                 // Compares local calendar dates only; the time of day is dropped.
                 preRegistTime = new DateTime(preRegistTime.Year, preRegistTime.Month, preRegistTime.Day);
                 var currentTime = DateTime.Now;
@@ -249,10 +249,10 @@ public class UserDataManager
                 // If the last login was yesterday, the streak grows. For example, count 4 becomes
                 // 5.
                 if(totalDays.Days == 1){
-                    lastRegistTime ++;
-                    prefs.SetLong(UserDataManager.LOGIN_DAYS_KEY, lastRegistTime);
+                    loginDays ++;
+                    prefs.SetLong(UserDataManager.LOGIN_DAYS_KEY, loginDays);
                     prefs.SetLong(UserDataManager.LOGIN_DAYS_DATE_KEY, DORVARAUtils.ConvertToTimestamp(DateTime.Now));
-                    return lastRegistTime;
+                    return loginDays;
                 }else if(totalDays.Days > 1){
                     prefs.SetLong(UserDataManager.LOGIN_DAYS_KEY, 1);
                     prefs.SetLong(UserDataManager.LOGIN_DAYS_DATE_KEY, DORVARAUtils.ConvertToTimestamp(DateTime.Now));
@@ -260,7 +260,7 @@ public class UserDataManager
                 }
                 // A login on the same day, or a clock set backwards, returns the stored count
                 // unchanged.
-                return lastRegistTime;
+                return loginDays;
             }
         }
     }

@@ -26,15 +26,15 @@ public class WeaponInfo
 	/// Positional constructor: arguments map in declared field order, so callers must pass them in
 	/// exactly this sequence.
 	/// </summary>
-	public WeaponInfo(int p0, string p1, string p2, float p3, int p4, float p5, float p6, string p7)
+	public WeaponInfo(int id, string name, string bulletName, float frequency, int bulletCount, float explosionDuration, float throwTime, string fireMode)
 	{
-		this.Id = p0;
-		this.Name = p1;
-		this.BulletName = p2;
-		this.Frequency = p3;
-		this.BulletCount = p4;
-		this.ExplosionDuration = p5;
-		this.ThrowTime = p6;
-		this.FireMode = p7;
+		this.Id = id;
+		this.Name = name;
+		this.BulletName = bulletName;
+		this.Frequency = frequency;
+		this.BulletCount = bulletCount;
+		this.ExplosionDuration = explosionDuration;
+		this.ThrowTime = throwTime;
+		this.FireMode = fireMode;
 	}
 }
