@@ -227,7 +227,7 @@ public class Player : BaseMovingBehaviour {
 		if (propEffectController != null && propEffectController.UsingPropItem() != null) {
 			propEffectController.Disappear();
 		}
-		animator.Play("player@Die");
+		animator.Play(CharacterAnimationConstStruct.Dead);
 	}
 
 	void OnTriggerEnter2D (Collider2D other) {

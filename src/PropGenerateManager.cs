@@ -89,7 +89,7 @@ public class PropGenerateManager : MonoBehaviour {
 					if (itemType == "gem") {
 						continue;
 					}else{
-						total += (int)((double)0.25 * MultiConst);
+						total += (int)(0.25 * MultiConst);
 					}
 				}else{
 					total += (int)((double)propConfig["rate"] * MultiConst);
