@@ -5,8 +5,8 @@ public class BuySuccessPanelController : MonoBehaviour {
     public UILabel desscriptLabel;
     public UILabel diamondLabel;
     public GameObject container;
-    TweenScale ts1;
-    TweenScale ts2;
+    TweenScale appearTween;
+    TweenScale disappearTween;
 
     public void ShowTip(int diamondsCount) {
         gameObject.SetActive(true);
@@ -16,10 +16,10 @@ public class BuySuccessPanelController : MonoBehaviour {
 
         TweenScale[] scales = container.GetComponents<TweenScale>();
         // Expects at least two TweenScale components: first to appear, second to disappear.
-        ts1 = scales[0];
-        ts2 = scales[1];
-        ts1.ResetToBeginning();
-        ts1.PlayForward();
+        appearTween = scales[0];
+        disappearTween = scales[1];
+        appearTween.ResetToBeginning();
+        appearTween.PlayForward();
     }
 
     /// <summary>
@@ -28,8 +28,8 @@ public class BuySuccessPanelController : MonoBehaviour {
     public void OnAppearAnimationFinish() {
         TaskUtil.Instance.Execute(() =>
         {
-            ts2.ResetToBeginning();
-            ts2.PlayForward();
+            disappearTween.ResetToBeginning();
+            disappearTween.PlayForward();
         }, 0.8f);
     }
 

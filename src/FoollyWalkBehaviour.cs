@@ -182,10 +182,10 @@ public class FoollyWalkBehaviour : WalkBehaviour {
                     moveSpeedTmp = moveSpeedTmp * 2;
                 }
             }
-            var tx = Mathf.Sin(targetAngle);
-            var ty = Mathf.Cos(targetAngle);
-            // The names are swapped, but the result is (cos, sin), the unit vector at targetAngle.
-            newMoveDirection = new Vector3(ty, tx, 0);
+            var ty = Mathf.Sin(targetAngle);
+            var tx = Mathf.Cos(targetAngle);
+            // (cos, sin), the unit vector at targetAngle.
+            newMoveDirection = new Vector3(tx, ty, 0);
         }
 
 		SetMovingAnimationState (targetAngle, animator);
@@ -270,12 +270,12 @@ public class FoollyWalkBehaviour : WalkBehaviour {
     {
         // Recalculates at most every caculateInterval seconds, or at once when a retreat is
         // pending.
-        var re = precaculateTime == 0 || (Time.time - precaculateTime) > caculateInterval;
-        if(isUnClose || re)
+        var intervalPassed = precaculateTime == 0 || (Time.time - precaculateTime) > caculateInterval;
+        if(isUnClose || intervalPassed)
         {
             precaculateTime = Time.time;
         }
-        return isUnClose || re;
+        return isUnClose || intervalPassed;
     }
 
 	/// <summary>

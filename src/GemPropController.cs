@@ -24,15 +24,15 @@ public class GemPropController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float now = Time.time - startTime;
-		float left = lifeTime - now;
+		float elapsed = Time.time - startTime;
+		float left = lifeTime - elapsed;
 		// Plays the warning blink once the time left drops below the animation's liveTime.
 		if (!isShowingWillDisappearTip && left < disappearAnimation.liveTime) {
 			disappearAnimation.Play();
 			isShowingWillDisappearTip = true;
 		}
 
-		if (now >= lifeTime) {
+		if (elapsed >= lifeTime) {
 			Object.Destroy (gameObject);
 		}
 	}
