@@ -31,7 +31,7 @@ public class EquipItems : MonoBehaviour
 
 			// Random.Range with int arguments excludes the upper bound, so quality falls in 0 to
 			// 11.
-			int maxQuality = 12;
+			int maxQuality = (int)InvGameItem.Quality._LastDoNotUse;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{

@@ -27,7 +27,7 @@ public class EquipRandomItem : MonoBehaviour
 
 		if (items.Count == 0) return;
 
-		var maxQuality = 12;
+		var maxQuality = (int)InvGameItem.Quality._LastDoNotUse;
 		// Int Random.Range excludes Count, so i is always a valid index. With the early return
 		// above, an empty list never gets here.
 		var i = Random.Range(0, items.Count);

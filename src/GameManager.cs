@@ -205,7 +205,6 @@ public class GameManager : MonoBehaviour
 
 		public void RevivePlayer() {
 			if (CanAffordRevive()) {
-				GameObject player = this.player as GameObject;
 				Player p = player.GetComponent<Player>();
 				p.Revive ();
 				p.EnterInvincibleMode ();

@@ -69,7 +69,7 @@ public class HumanBombWalkBehaviour : WalkBehaviour {
             return;
         }
         var direction = player.transform.position - transform.position;
-        animator.Play("a@Down");
+        animator.Play(CharacterAnimationConstStruct.Down);
         weaponSystem.Fire (weaponTrans.up, weaponTrans.rotation, player, null);
         StartCoroutine(DestroyOnDelay());
     }
